@@ -1,0 +1,44 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace NowhereLib
+{
+    public partial class SourceViewForm : Form
+    {
+        private int searchPoint;
+        public SourceViewForm(string book)
+        {
+            InitializeComponent();
+            this.richTextBox1.Text = book;
+            searchPoint = 0;
+        }
+
+        private void button1_Click(object sender, EventArgs e)
+        {
+            Close();
+        }
+
+        private void searchButton_Click(object sender, EventArgs e)
+        {
+            string searchString = searchTextBox.Text;
+            if (String.IsNullOrEmpty(searchString))
+            {
+                return;
+            }
+
+            // The search is case-sensitive and starts at searchPoint, not at the caret.
+            int pos = richTextBox1.Find(searchString, searchPoint, RichTextBoxFinds.MatchCase);
+            if (pos != -1)
+            { 
+                // The next search resumes after this match. For example, "ab" found at 10 moves
+                // searchPoint to 12. On no match, searchPoint and the selection stay unchanged.
+                searchPoint = pos + searchString.Length;
+                richTextBox1.Select(pos, searchString.Length);
+                richTextBox1.ScrollToCaret();
+                richTextBox1.Focus();
+            }
+        }
+    }
+}
