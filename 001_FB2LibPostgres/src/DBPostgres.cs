@@ -167,22 +167,14 @@ public partial class DBPostgres : IDBPlugin
     }
 
     /// <summary>
-    /// Opens and closes a throwaway connection built from the given properties; the shared conn
-    /// field is not touched, since the local variable shadows it.
+    /// Opens and closes a throwaway connection built with the same settings as Connect; a failed
+    /// open throws to the caller. The shared conn field is not touched, since the local variable
+    /// shadows it.
     /// </summary>
     public void TestConnection(DBConnectionProperties props)
     {
-        using NpgsqlConnection conn = new NpgsqlConnection($"Host={props.Host};Username={props.Username};Password={props.Password};Database={props.Database};Include Error Detail=true");
-        try
-        {
-            conn.Open();
-        }
-        catch (Exception)
-        {
-            conn.Dispose();
-        }
-        conn.Close();
-        conn.Dispose();
+        using NpgsqlConnection conn = new NpgsqlConnection(GetConnString(props));
+        conn.Open();
     }
 
     /// <summary>
@@ -629,7 +621,7 @@ public partial class DBPostgres : IDBPlugin
     book.documentinfo_version AS version
 FROM book
 LEFT JOIN read_later rl
-    ON book.id = rl.book_id AND rl.user_id = 1
+    ON book.id = rl.book_id AND rl.user_id = @user_id
 LEFT JOIN LATERAL (
     SELECT 
     string_agg(COALESCE(gn.name, g.genre), ', ') AS Genres
@@ -643,6 +635,7 @@ WHERE
     bg.book_id = book.id
 ) g ON true
 WHERE book.id = {bookId};";
+            command.Parameters.Add("@user_id", NpgsqlDbType.Integer).Value = _DB.CurrentUser.Id;
 
             using(NpgsqlDataReader dataReader = command.ExecuteReader(CommandBehavior.Default))
             {
@@ -845,7 +838,7 @@ ORDER BY last_name;", conn);
             @"
 SELECT id AS SequenceId,
 	   name AS Sequence,
-	   parent_id
+	   parent_id AS ""ParentId""
   FROM titleinfo_sequence;", conn);
 
         getAuthorsIdCommand = new NpgsqlCommand(

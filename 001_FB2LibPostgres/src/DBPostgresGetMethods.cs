@@ -296,7 +296,7 @@ GROUP BY
 ORDER BY 
     AUTHOR ASC;",
             CommandType = CommandType.Text,
-            Connection = conn
+            Connection = _inserting ? insertConn : conn
         };
 
         command.Parameters.AddWithValue("@author_id", authorId);
@@ -319,7 +319,7 @@ ORDER BY
     {
         FB2File book = new();
 
-        if(options.HasFlag(GetBookOptions.ReadBody))
+        if(options.HasFlag(GetBookOptions.Body))
         {
             using(NpgsqlCommand command = new())
             {
@@ -562,7 +562,7 @@ SELECT url
 
                 while(dataReader.Read())
                 {
-                    book.DocumentInfo.SourceUrLs.Add(dataReader.GetString("url"));
+                    book.DocumentInfo.SourceUrLs.Add(dataReader.GetString(dataReader.GetOrdinal("url")));
                 }
             }
         }
@@ -575,7 +575,7 @@ SELECT url
         {
             if(reader.Read())
             {
-                book.ID = reader.GetInt32("id");
+                book.ID = reader.GetInt32(reader.GetOrdinal("id"));
 
                 //titleinfo
                 book.TitleInfo.BookTitle = new(book.TitleInfo, reader["titleinfo_book_title"] as string);
@@ -598,7 +598,7 @@ SELECT url
                 {
                     // Assumes a date value comes with its date text; a value without text would
                     // hit a null BookDate here.
-                    book.TitleInfo.BookDate.DateValue = reader.GetDateTime("titleinfo_date_value");
+                    book.TitleInfo.BookDate.DateValue = reader.GetDateTime(reader.GetOrdinal("titleinfo_date_value"));
                 }
                 book.TitleInfo.Language = reader["titleinfo_lang"] as string;
                 book.TitleInfo.SrcLanguage = reader["titleinfo_src_lang"] as string;
@@ -625,7 +625,7 @@ SELECT url
 
                 if(reader["srctitleinfo_date_value"].GetType() != typeof(DBNull))
                 {
-                    book.SourceTitleInfo.BookDate.DateValue = reader.GetDateTime("srctitleinfo_date_value");
+                    book.SourceTitleInfo.BookDate.DateValue = reader.GetDateTime(reader.GetOrdinal("srctitleinfo_date_value"));
                 }
                 book.SourceTitleInfo.Language = reader["srctitleinfo_lang"] as string;
                 book.SourceTitleInfo.SrcLanguage = reader["srctitleinfo_src_lang"] as string;
@@ -640,7 +640,7 @@ SELECT url
                 book.DocumentInfo.DocumentDate = new DateItem(reader["documentinfo_date"] as string);
                 if(reader["documentinfo_date_value"].GetType() != typeof(DBNull))
                 {
-                    book.DocumentInfo.DocumentDate.DateValue = reader.GetDateTime("documentinfo_date_value");
+                    book.DocumentInfo.DocumentDate.DateValue = reader.GetDateTime(reader.GetOrdinal("documentinfo_date_value"));
                 }
                 if(reader["documentinfo_src_ocr"].GetType() != typeof(DBNull))
                 {
@@ -695,7 +695,7 @@ SELECT url
 
         try
         {
-            if(options.HasFlag(GetBookOptions.ReadAuthors))
+            if(options.HasFlag(GetBookOptions.Authors))
             {
                 getBookAuthorsCommand.Parameters["@book_id"].Value = bookId;
                 using(NpgsqlDataReader reader2 = getBookAuthorsCommand.ExecuteReader(CommandBehavior.Default))
@@ -715,7 +715,7 @@ SELECT url
 
         try
         {
-            if(options.HasFlag(GetBookOptions.ReadGenres))
+            if(options.HasFlag(GetBookOptions.Genres))
             {
                 getGenresCommand.Parameters["@book_id"].Value = bookId;
 
@@ -746,7 +746,7 @@ SELECT url
             throw new BadDataException(bookId);
         }
 
-        if(options.HasFlag(GetBookOptions.ReadCovers))
+        if(options.HasFlag(GetBookOptions.Cover))
         {
             using(var cmd = conn.CreateCommand())
             {
@@ -789,7 +789,7 @@ SELECT url
 
             // With the body read, images are already loaded; without it only the cover binaries
             // are fetched so a list view can show them.
-            if(!options.HasFlag(GetBookOptions.ReadBody))
+            if(!options.HasFlag(GetBookOptions.Body))
             {
                 try
                 {
@@ -823,9 +823,9 @@ SELECT url
                             BinaryItem binaryItem = GetBinary(bookId, cImg.HRef.Substring(0, 1) == "#" ? cImg.HRef.Substring(1) : cImg.HRef);
                             if(binaryItem.Id != null)
                             {
-                                // TryAdd because the source cover may be the same binary as the
-                                // title cover.
-                                book.Images.TryAdd(binaryItem.Id, binaryItem);
+                                // Skipped when the source cover is the same binary as the title
+                                // cover.
+                                if(!book.Images.ContainsKey(binaryItem.Id)) book.Images.Add(binaryItem.Id, binaryItem);
                             }
                         }
                     }
@@ -837,7 +837,7 @@ SELECT url
             }
         }
 
-        if(options.HasFlag(GetBookOptions.ReadSequences))
+        if(options.HasFlag(GetBookOptions.Sequences))
         {
             DataTable tbBookTitleInfoSequences = new();
             GetBookSequences(bookId, tbBookTitleInfoSequences, "book_titleinfo_sequence", "titleinfo_sequence");
@@ -1272,8 +1272,7 @@ SELECT {bookTableName}.sequence_id as id,
     }
 
     /// <summary>
-    /// array_agg yields NULL when every book has a hash, so the cast then gives null rather than an
-    /// empty array.
+    /// array_agg yields NULL when every book has a hash; that case becomes an empty array.
     /// </summary>
     public int[] GetBooksWithoutHash()
     {
@@ -1291,7 +1290,7 @@ SELECT {bookTableName}.sequence_id as id,
             }
 
             command.CommandText = "select array_agg(id) from book where hash is null;";
-            ids = (int[])command.ExecuteScalar();
+            ids = command.ExecuteScalar() as int[] ?? [];
         }
 
         return ids;

@@ -441,12 +441,10 @@ namespace FB2LibDB
                 var bookId = _CurrentPlugin.AddBookData(ref book);
                 if (book.Images != null)
                 {
-                    foreach (var image in book.Images)
+                    // The loop walks a copy, so each stored image can be removed from book.Images.
+                    foreach (var image in book.Images.ToList())
                     {
                         _CurrentPlugin.AddBinary(bookId, image.Value);
-                        // Removing the current key while foreach walks book.Images changes the
-                        // collection under the enumerator, so this loop only completes when Images
-                        // has at most one entry.
                         book.Images.Remove(image.Key);
                     }
                 }

@@ -14,6 +14,10 @@ namespace FB2LibDB
 		Genres = 2,
 		Sequences = 4,
 		Cover = 8,
-		Body = 16
+		Body = 16,
+		All = Authors | Genres | Sequences | Cover | Body,
+		ForPreview = Authors | Genres | Cover,
+		ForEditing = Authors | Genres | Sequences | Cover,
+		WithSourceCode = All
 	}
 }

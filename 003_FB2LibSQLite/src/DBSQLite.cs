@@ -141,7 +141,7 @@ WHERE
             getSequencesCommand = new SQLiteCommand(@"
 SELECT id AS SequenceId,
 	   name AS Sequence,
-	   parent_id
+	   parent_id AS ParentId
   FROM titleinfo_sequence;", conn);
 
             getAuthorsIdCommand = new SQLiteCommand(@"
@@ -343,6 +343,7 @@ SELECT titleinfo_author.id
                 throw new InvalidOperationException();
             }
             insertConn = new SQLiteConnection("Data Source = " + DBProps.FilePath);
+            _props = DBProps;
             try
             {
                 insertConn.Open();
@@ -923,7 +924,7 @@ SELECT titleinfo_author.id
                 }
                 FillAuthorAddCommandParameters(command, author, "titleinfo_author");
                 command.ExecuteNonQuery();
-                authorId = (int)insertConn.LastInsertRowId;
+                authorId = (int)command.Connection.LastInsertRowId;
             }
             return authorId;
         }
@@ -1097,7 +1098,7 @@ SELECT titleinfo_author.id
 
                 command.ExecuteNonQuery();
 
-                newBookId = (int)insertConn.LastInsertRowId;
+                newBookId = (int)command.Connection.LastInsertRowId;
             }
 
             return newBookId;
@@ -1166,7 +1167,7 @@ SELECT titleinfo_author.id
                 }
                 FillAuthorAddCommandParameters(command, translator, "translator");
                 command.ExecuteNonQuery();
-                translatorId = (int)insertConn.LastInsertRowId;
+                translatorId = (int)command.Connection.LastInsertRowId;
             }
             return translatorId;
         }
@@ -1278,7 +1279,7 @@ SELECT titleinfo_author.id
 
                     sequenceAddCommand.ExecuteNonQuery();
 
-                    sequenceId = (int)insertConn.LastInsertRowId;
+                    sequenceId = (int)sequenceAddCommand.Connection.LastInsertRowId;
                     result.Add(new SequenceData() { SequenceId = sequenceId, SequenceNumber = sequence.Number });
                 }
             }
@@ -1359,7 +1360,7 @@ SELECT titleinfo_author.id
                 }
                 FillAuthorAddCommandParameters(command, author, "srctitleinfo_author");
                 command.ExecuteNonQuery();
-                authorId = (int)insertConn.LastInsertRowId;
+                authorId = (int)command.Connection.LastInsertRowId;
             }
             return authorId;
         }
@@ -1403,7 +1404,7 @@ SELECT titleinfo_author.id
                 }
                 FillAuthorAddCommandParameters(command, author, "documentinfo_author");
                 command.ExecuteNonQuery();
-                authorId = (int)insertConn.LastInsertRowId;
+                authorId = (int)command.Connection.LastInsertRowId;
             }
             return authorId;
         }
@@ -1465,7 +1466,7 @@ SELECT titleinfo_author.id
                 }
                 FillAuthorAddCommandParameters(command, publisher, "documentinfo_publisher");
                 command.ExecuteNonQuery();
-                publisherId = (int)insertConn.LastInsertRowId;
+                publisherId = (int)command.Connection.LastInsertRowId;
             }
             return publisherId;
         }
@@ -1837,8 +1838,8 @@ ORDER BY
         }
 
         /// <summary>
-        /// The description columns are always loaded. Options only add parts: FullBook parses the
-        /// stored body, and Authors, Genres, CoverUrl and Sequences each fill their own part.
+        /// The description columns are always loaded. Options only add parts: Body parses the
+        /// stored body, and Authors, Genres, Cover and Sequences each fill their own part.
         /// </summary>
         public FB2File GetBook(int bookId, GetBookOptions options)
         {
@@ -1846,7 +1847,7 @@ ORDER BY
 
             #region Full book
 
-            if (options.HasFlag(GetBookOptions.FullBook))
+            if (options.HasFlag(GetBookOptions.Body))
             {
                 using (SQLiteCommand coverSelectCommand = new SQLiteCommand(conn))
                 {
@@ -2040,7 +2041,7 @@ SELECT documentinfo_publisher.id AS id,
                     // name in currentLang are not returned.
                     srctitleinfoGenresSelectCommand.CommandText = @"
 SELECT 
-    g.genre_id AS id,
+    g.genre AS id,
     gn.name AS name,
     bg.[match] as [match]
 FROM 
@@ -2092,14 +2093,14 @@ SELECT url
                         using var srcurlReader = srcurlSelectCommand.ExecuteReader();
                         while (srcurlReader.Read())
                         {
-                            book.DocumentInfo.SourceUrLs.Add(srcurlReader.GetString("url"));
+                            book.DocumentInfo.SourceUrLs.Add(srcurlReader.GetString(srcurlReader.GetOrdinal("url")));
                         }
                     }
                 }
             }
             else
             {
-                // Without FullBook, the book starts empty and gets only the parts requested by the
+                // Without Body, the book starts empty and gets only the parts requested by the
                 // other flags.
                 book = new FB2File();
             }
@@ -2114,7 +2115,7 @@ SELECT url
             {
                 if (reader.Read())
                 {
-                    book.ID = reader.GetInt32("id");
+                    book.ID = reader.GetInt32(reader.GetOrdinal("id"));
                     // The title is set even when NULL, giving a TextInfoType with null text.
                     book.TitleInfo.BookTitle = new TextInfoType(book.TitleInfo, reader["titleinfo_book_title"] as string);
                     if (reader["titleinfo_keywords"].GetType() != typeof(DBNull))
@@ -2132,7 +2133,7 @@ SELECT url
                     }
                     if (reader["titleinfo_date_value"].GetType() != typeof(DBNull))
                     {
-                        ((DateItem)book.TitleInfo.BookDate).DateValue = reader.GetDateTime("titleinfo_date_value");
+                        ((DateItem)book.TitleInfo.BookDate).DateValue = reader.GetDateTime(reader.GetOrdinal("titleinfo_date_value"));
                     }
                     book.TitleInfo.Language = reader["titleinfo_lang"] as string;
                     book.TitleInfo.SrcLanguage = reader["titleinfo_src_lang"] as string;
@@ -2159,7 +2160,7 @@ SELECT url
                     }
                     if (reader["srctitleinfo_date_value"].GetType() != typeof(DBNull))
                     {
-                        ((DateItem)book.SourceTitleInfo.BookDate).DateValue = reader.GetDateTime("srctitleinfo_date_value");
+                        ((DateItem)book.SourceTitleInfo.BookDate).DateValue = reader.GetDateTime(reader.GetOrdinal("srctitleinfo_date_value"));
                     }
                     book.SourceTitleInfo.Language = reader["srctitleinfo_lang"] as string;
                     book.SourceTitleInfo.SrcLanguage = reader["srctitleinfo_src_lang"] as string;
@@ -2173,7 +2174,7 @@ SELECT url
                     book.DocumentInfo.DocumentDate = new DateItem(reader["documentinfo_date"] as string);
                     if (reader["documentinfo_date_value"].GetType() != typeof(DBNull))
                     {
-                        ((DateItem)book.DocumentInfo.DocumentDate).DateValue = reader.GetDateTime("documentinfo_date_value");
+                        ((DateItem)book.DocumentInfo.DocumentDate).DateValue = reader.GetDateTime(reader.GetOrdinal("documentinfo_date_value"));
                     }
                     if (reader["documentinfo_src_ocr"].GetType() != typeof(DBNull))
                     {
@@ -2276,7 +2277,7 @@ SELECT url
 
             #region Cover
 
-            if (options.HasFlag(GetBookOptions.CoverUrl)) //cover
+            if (options.HasFlag(GetBookOptions.Cover)) //cover
             {
                 using var coverSelectCommand = conn.CreateCommand();
                 coverSelectCommand.CommandText = "select cover_id from book_titleinfo_cover where book_id = @book_id;";
@@ -2298,7 +2299,7 @@ SELECT url
 
             #region Srctitleinfo Cover
 
-            if (options.HasFlag(GetBookOptions.CoverUrl)) //cover
+            if (options.HasFlag(GetBookOptions.Cover)) //cover
             {
                 using var coverSelectCommand = conn.CreateCommand();
                 coverSelectCommand.CommandText = "select cover_id from book_srctitleinfo_cover where book_id = @book_id;";
@@ -2324,7 +2325,7 @@ SELECT url
 
             // A full book already holds every image from binary_data, so covers are fetched one by
             // one only in the light mode.
-            if (options.HasFlag(GetBookOptions.CoverUrl) && !options.HasFlag(GetBookOptions.FullBook))
+            if (options.HasFlag(GetBookOptions.Cover) && !options.HasFlag(GetBookOptions.Body))
             {
                 if (book.TitleInfo.Cover != null)
                 {
@@ -2457,6 +2458,56 @@ SELECT book.id AS bookId
             return result.ToArray();
         }
 
+        public int[] GetGenresIdsByBookId(int bookId)
+        {
+            List<int> result = new List<int>();
+            using (SQLiteCommand command = new SQLiteCommand(conn))
+            {
+                command.CommandText = "select genre_id from book_titleinfo_genre where book_id = @book_id;";
+                command.Parameters.Add("@book_id", DbType.Int32).Value = bookId;
+                using (SQLiteDataReader reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        result.Add(reader.GetInt32(0));
+                    }
+                }
+            }
+            return result.ToArray();
+        }
+
+        /// <summary>
+        /// Among the given books, the ids whose hash an earlier (lower) id of the same set has.
+        /// </summary>
+        public int[] GetDuplicatesByHash(int[] booksIds)
+        {
+            List<int> ids = new List<int>();
+            using (SQLiteCommand command = new SQLiteCommand(conn))
+            {
+                command.CommandText = DuplicatesByHashCte + "select id from cte where rn > 1;";
+                command.Parameters.Add("@booksIds", DbType.String).Value = "[" + String.Join(",", booksIds) + "]";
+                using (SQLiteDataReader reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        ids.Add(reader.GetInt32(0));
+                    }
+                }
+            }
+            return ids.ToArray();
+        }
+
+        /// <summary>
+        /// Numbers the given books within each hash by id; every one after the first is a duplicate.
+        /// </summary>
+        const string DuplicatesByHashCte = @"
+WITH cte AS (
+	SELECT id, ROW_NUMBER() OVER (PARTITION BY hash ORDER BY id) AS rn
+	FROM book
+	WHERE id IN (SELECT value FROM json_each(@booksIds))
+)
+";
+
         /// <summary>
         /// Appends rows to tbBookSequences. The table names are placed into the SQL text, so only
         /// schema table names may be passed.
@@ -2496,7 +2547,7 @@ SELECT
     g.id as id,
     g.genre AS genre,
     coalesce(gn.name, '') AS name,
-    COUNT(bg.book_id) AS count
+    COUNT(bg.book_id) AS bookCount
 FROM 
     genres g
 LEFT JOIN 
@@ -2924,6 +2975,22 @@ WHERE id NOT IN (
 	where hash is not null
 	GROUP BY hash)
 and hash is not null";
+                return command.ExecuteNonQuery();
+            }
+        }
+
+
+        /// <summary>
+        /// Same as the whole-table delete but limited to the given ids; returns the number of
+        /// books deleted.
+        /// </summary>
+        public int DeleteDuplicatesByHash(int[] booksIds)
+        {
+            using (SQLiteCommand command = new SQLiteCommand())
+            {
+                command.Connection = conn;
+                command.CommandText = DuplicatesByHashCte + "delete from book where id in (select id from cte where rn > 1);";
+                command.Parameters.Add("@booksIds", DbType.String).Value = "[" + String.Join(",", booksIds) + "]";
                 return command.ExecuteNonQuery();
             }
         }

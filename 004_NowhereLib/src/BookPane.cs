@@ -254,8 +254,3 @@ public class AuthorsLabelClickEventArgs : EventArgs
 {
     public int AuthorId { get; set; }
 }
-
-public class GenresLabelClickEventArgs : EventArgs
-{
-    public string GenreId { get; set; }
-}

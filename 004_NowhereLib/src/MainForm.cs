@@ -14,7 +14,6 @@ using System.IO.Compression;
 using FB2Lib;
 using System.Globalization;
 using System.Configuration;
-using DiffPlex.Wpf.Controls;
 using DiffPlex;
 using DiffPlex.DiffBuilder;
 using System.Diagnostics;
@@ -2131,7 +2130,7 @@ namespace NowhereLib
         private void GoToGenre(string id)
         {
             // Genre ids are strings, unlike author and book ids.
-            int rowIndex = bsGenres.Find("id", id);
+            int rowIndex = bsGenres.Find("genre", id);
 
             bsGenres.Position = rowIndex;
         }
@@ -2576,11 +2575,11 @@ namespace NowhereLib
             this.dgvAuthorBooks.AllowUserToResizeRows = false;
             this.dgvAuthorBooks.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.dgvAuthorBooks.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
-            this.dgvAuthorBooksColReadLater,
             this.dgvAuthorBooksColID,
+            this.dgvAuthorBooksColReadLater,
             this.dgvAuthorBooksColTitle,
-            this.dgvAuthorBooksColSize,
             this.dgvAuthorBooksColGenres,
+            this.dgvAuthorBooksColSize,
             this.dgvAuthorBooksColLang,
             this.dgvAuthorBooksColVersion});
             this.dgvAuthorBooks.ContextMenuStrip = this.booksContextMenuStrip;

@@ -52,8 +52,8 @@ namespace NowhereLib
             textBoxLastSavePath.DataBindings.Add("Text", _props, "LastSavePath", false, DataSourceUpdateMode.OnPropertyChanged);
             // Add and Delete are enabled only for ADMIN rights. This is checked once, when the
             // dialog opens.
-            addUserButton.Enabled = _DB.CurrentUser.Rights.HasFlag(UserRights.ADMIN);
-            delUserButton.Enabled = _DB.CurrentUser.Rights.HasFlag(UserRights.ADMIN);
+            addUserButton.Enabled = _DB.CurrentUser.Rights.HasFlag(UserRights.Admin);
+            delUserButton.Enabled = _DB.CurrentUser.Rights.HasFlag(UserRights.Admin);
         }
 
         private void OkButton_Click(object sender, EventArgs e)
@@ -146,7 +146,7 @@ namespace NowhereLib
                 return;
             }
             if (userRow["username"].ToString() == _DB.CurrentUser.Username ||
-                    _DB.CurrentUser.Rights.HasFlag(UserRights.ADMIN))
+                    _DB.CurrentUser.Rights.HasFlag(UserRights.Admin))
             {
                 editUserButton.Enabled = true;
             }

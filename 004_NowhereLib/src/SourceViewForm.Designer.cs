@@ -63,7 +63,6 @@ namespace NowhereLib
             this.searchTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.searchTextBox.Location = new System.Drawing.Point(12, 481);
             this.searchTextBox.Name = "searchTextBox";
-            this.searchTextBox.PlaceholderText = "Search text";
             this.searchTextBox.Size = new System.Drawing.Size(275, 23);
             this.searchTextBox.TabIndex = 2;
             // 
