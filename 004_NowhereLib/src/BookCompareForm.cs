@@ -68,7 +68,10 @@ public partial class BookCompareForm : Form
     {
         int longest = pane.Lines.Select(l => Math.Min(DisplayText(l.Text).Length, MaxShownLength)).DefaultIfEmpty(0).Max();
         int charWidth = Math.Max(1, TextRenderer.MeasureText(new string('0', 10), list.Font).Width / 10);
-        list.Columns[1].Width = Math.Max(list.ClientSize.Width - list.Columns[0].Width, longest * charWidth + 20);
+        // The text column is as wide as the longest line, and at least as wide as the list.
+        int textWidth = longest * charWidth + 20;
+        list.Resize += (sender, e) => list.Columns[1].Width = Math.Max(textWidth, list.ClientSize.Width - list.Columns[0].Width - 4);
+        list.Columns[1].Width = Math.Max(textWidth, list.ClientSize.Width - list.Columns[0].Width - 4);
         list.RetrieveVirtualItem += (sender, e) =>
         {
             ChangeType type = Type(pane, e.ItemIndex);

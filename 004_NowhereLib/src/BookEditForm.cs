@@ -411,13 +411,24 @@ public partial class BookEditForm : Form
     }
 
     /// <summary>
-    /// The value of the chosen row; text typed without choosing selects the row it names exactly.
+    /// The value of the chosen row; text typed without choosing selects the row it names (case
+    /// and surrounding spaces aside).
     /// </summary>
     private static object Selected(ComboBox comboBox)
     {
-        if (comboBox.SelectedIndex < 0 || comboBox.GetItemText(comboBox.SelectedItem) != comboBox.Text)
+        string text = comboBox.Text.Trim();
+        bool Names(object item) => string.Equals(comboBox.GetItemText(item).Trim(), text, StringComparison.CurrentCultureIgnoreCase);
+        if (comboBox.SelectedIndex < 0 || !Names(comboBox.SelectedItem))
         {
-            comboBox.SelectedIndex = comboBox.FindStringExact(comboBox.Text);
+            int index = -1;
+            for (int i = 0; i < comboBox.Items.Count && index < 0; i++)
+            {
+                if (Names(comboBox.Items[i]))
+                {
+                    index = i;
+                }
+            }
+            comboBox.SelectedIndex = index;
         }
         return comboBox.SelectedIndex < 0 ? null : comboBox.SelectedValue;
     }
