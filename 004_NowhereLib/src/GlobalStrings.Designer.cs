@@ -258,7 +258,7 @@ namespace NowhereLib {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Соединение с БД установлено.
+        ///   Looks up a localized string similar to Соединение с БД установлено: {0} ({1}).
         /// </summary>
         public static string FormTitleConnected {
             get {

@@ -251,12 +251,6 @@ namespace NowhereLib
             }
             #endregion
 
-            if (!string.IsNullOrEmpty(config.DefaultConnectionName))
-            {
-                // SingleOrDefault gives null when no connection has the default name, and throws
-                // if two connections share it.
-                ConnectToDB(config.dBConnections.SingleOrDefault(p => p.Name == config.DefaultConnectionName));
-            }
             // Grid clipboard copy is off so Ctrl+C reaches the KeyDown handlers, which copy a
             // single author name or book title.
             dgvAuthors.ClipboardCopyMode = DataGridViewClipboardCopyMode.Disable;
@@ -290,6 +284,14 @@ namespace NowhereLib
             genresBookPane.Visible = false;
             genresBookPane.AuthorsLabelClickEvent += new BookPane.AuthorsLabelClickHandler(GenresBookPaneAuthorClick);
             genresBookPane.GenresLabelClickEvent += new BookPane.GenresLabelClickHandler(GenresBookPane_GenresLabelClickEvent);
+
+            // Connecting restores the last selection into the panes, so it comes after they exist.
+            if (!string.IsNullOrEmpty(config.DefaultConnectionName))
+            {
+                // SingleOrDefault gives null when no connection has the default name, and throws
+                // if two connections share it.
+                ConnectToDB(config.dBConnections.SingleOrDefault(p => p.Name == config.DefaultConnectionName));
+            }
         }
 
         /// <summary>
