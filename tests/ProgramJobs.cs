@@ -59,6 +59,206 @@ public abstract class ProgramJobs(string driver)
 			Assert.Single(Grid(form, "dgvAuthorBooks").Rows.Cast<DataGridViewRow>());
 		});
 	}
+
+	/// <summary>
+	/// Types a connection into the connections form as a user would.
+	/// </summary>
+	protected static void Type(ConnectionsForm form, DBConnectionProperties props)
+	{
+		form.Get<TextBox>("nameTextBox").Text = props.Name;
+		form.Get<ComboBox>("driverComboBox").Text = props.DriverName;
+		form.Get<TextBox>("filePathTextBox").Text = props.FilePath;
+		form.Get<TextBox>("hostTextBox").Text = props.Host;
+		form.Get<TextBox>("portTextBox").Text = props.Port;
+		form.Get<TextBox>("databaseTextBox").Text = props.Database;
+		form.Get<TextBox>("userTextBox").Text = props.Username;
+		form.Get<TextBox>("passwordTextBox").Text = props.Password;
+	}
+
+	protected DBConnectionProperties NewPlace() => driver == "SQLite" ? Support.NewSQLite() : Support.NewPostgres();
+
+	[Fact]
+	public void ConnectionsFormCreatesTestsAndConnectsThroughTheLoginForm()
+	{
+		var props = NewPlace();
+		Ui.Run(() =>
+		{
+			var form = Ui.Start();
+			Assert.False(form.DB.Connected);
+			string tested = null, wrongLogin = null;
+			Dialogs.Answer(Dialogs.Fill<ConnectionsForm>(f =>
+			{
+				Type(f, props);
+				f.Fire("createButton_Click");
+				f.Fire("testButton_Click");
+				tested = f.Get<Label>("statusLabel").Text;
+				f.Fire("addButton_Click");
+				f.Get<TextBox>("nameTextBox").Text = "spare";
+				f.Fire("addButton_Click");
+				f.Get<TextBox>("nameTextBox").Text = "spare2";
+				f.Fire("saveButton_Click");
+				Assert.Contains(f.connectionsListBox.Items.Cast<DBConnectionProperties>(), p => p.Name == "spare2");
+				f.Fire("deleteButton_Click");
+				f.connectionsListBox.SelectedIndex = 0;
+				f.Fire("defaultButton_Click");
+			}), Dialogs.Fill<UserAuthForm>(f =>
+			{
+				f.Get<TextBox>("userNameTextBox").Text = "admin";
+				f.Get<TextBox>("passwordTextBox").Text = "wrong";
+				f.Fire("OkButton_Click");
+				wrongLogin = f.Get<Label>("errorLabel").Text;
+				f.Get<TextBox>("passwordTextBox").Text = "admin";
+				f.Get<CheckBox>("rememberCheckBox").Checked = true;
+				f.Fire("OkButton_Click");
+			}));
+			form.Fire("ConnectionsToolStripMenuItem_Click");
+			Assert.Equal(GlobalStrings.ConnectionTestSuccesful, tested);
+			Assert.NotEmpty(wrongLogin);
+			Assert.True(form.DB.Connected);
+			Assert.Contains("admin", form.Text);
+			Assert.True(Grid(form, "dgvGenres").Rows.Count > 100);
+			form.Close();
+		});
+		var config = Config.Read(Ui.ConfigPath);
+		var saved = Assert.Single(config.dBConnections);
+		Assert.Equal(props.Name, config.DefaultConnectionName);
+		Assert.Equal("admin", saved.SavedUsername);
+		Assert.Equal(Encryptor.GetHash("admin"), saved.SavedPassword);
+		Assert.Equal(props.Password, saved.Password);
+	}
+
+	[Fact]
+	public void TestingAConnectionThatCannotWorkSaysSo()
+	{
+		var props = NewPlace();
+		props.FilePath += ".missing";
+		props.Password = "wrong";
+		Ui.Run(() =>
+		{
+			var form = Ui.Start();
+			string tested = null;
+			Dialogs.Answer(Dialogs.Fill<ConnectionsForm>(f =>
+			{
+				Type(f, props);
+				f.Fire("testButton_Click");
+				tested = f.Get<Label>("statusLabel").Text;
+			}, DialogResult.Cancel));
+			form.Fire("ConnectionsToolStripMenuItem_Click");
+			Assert.StartsWith(GlobalStrings.ConnectionTestFail, tested);
+		});
+	}
+
+	[Fact]
+	public void AConnectionOfTheMenuSwitchesTheDatabase()
+	{
+		var first = Library("book_utf8.fb2");
+		var second = Library("book_sequence.fb2", "book_1251.fb2");
+		Ui.Run(() =>
+		{
+			var form = Ui.Start(first, second);
+			Assert.Single(Grid(form, "dgvAuthors").Rows.Cast<DataGridViewRow>());
+			var item = form.Get<ToolStripMenuItem>("connectionsToolStripMenuItem").DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == second.Name);
+			form.Call("ConnectionMenuItem_Click", item, EventArgs.Empty);
+			Assert.Equal(second.Name, form.DB.CurrentConnection.Name);
+			Assert.Equal(2, Grid(form, "dgvAuthors").Rows.Count);
+			Assert.Contains(second.Name, form.Text);
+		});
+	}
+
+	[Fact]
+	public void AWrongSavedPasswordIsForgotten()
+	{
+		var props = Library();
+		Ui.Run(() =>
+		{
+			Dialogs.Answer(Dialogs.Press(DialogResult.OK));
+			var config = new Config { DefaultConnectionName = props.Name };
+			props.SavedUsername = "admin";
+			props.SavedPassword = Encryptor.GetHash("wrong");
+			config.dBConnections.Add(props);
+			config.Save(Ui.ConfigPath);
+			var form = Ui.Show(new MainForm());
+			Assert.False(form.DB.Connected);
+			Assert.Equal("Сохраненный пароль неверен!", Assert.Single(Dialogs.Messages));
+			form.Close();
+		});
+		Assert.Empty(Config.Read(Ui.ConfigPath).dBConnections[0].SavedUsername ?? "");
+	}
+
+	[Fact]
+	public void AuthorsAreBrowsedByLetterAndFilter()
+	{
+		var props = Library("book_utf8.fb2", "book_sequence.fb2", "book_1251.fb2");
+		Ui.Run(() =>
+		{
+			var form = Ui.Start(props);
+			var authors = Grid(form, "dgvAuthors");
+			var panel = form.Get<Panel>("alphabetSelectorPanel");
+			form.Call("LatinLettersButton_Click", form.Get<Button>("latinLettersButton"), EventArgs.Empty);
+			var g = panel.Controls.OfType<Button>().Single(b => b.Text == "G");
+			form.Call("OnLetterButtonClick", g, EventArgs.Empty);
+			Assert.Single(authors.Rows.Cast<DataGridViewRow>());
+			form.Call("LatinLettersButton_Click", form.Get<Button>("russianLettersButton"), EventArgs.Empty);
+			Assert.Equal(3, authors.Rows.Count);
+			var z = panel.Controls.OfType<Button>().Single(b => b.Text == "З");
+			form.Call("OnLetterButtonClick", z, EventArgs.Empty);
+			Assert.Equal("Звездина, Анна Сергеевна", authors.Rows[0].Cells[1].Value);
+			form.Call("OnLetterButtonClick", z, EventArgs.Empty);
+			Assert.Equal(3, authors.Rows.Count);
+
+			form.Get<ToolStripTextBox>("authorsFilterToolStripTextBox").Text = "есн";
+			Assert.Equal("Лесной, Пётр Ильич", Assert.Single(authors.Rows.Cast<DataGridViewRow>()).Cells[1].Value);
+			authors.Select(AuthorId(form, "Лесной"));
+			form.Fire("ClearFilterButton_Click");
+			Assert.Equal(3, authors.Rows.Count);
+			Assert.Equal(AuthorId(form, "Лесной"), (int)authors.CurrentRow.Cells[0].Value);
+
+			form.Fire("authorsDataGridView_Click");
+			Assert.True(form.Get<AuthorPane>("authorPane").Visible);
+			Assert.Equal("Лесной Пётр Ильич", form.Get<AuthorPane>("authorPane").Get<Label>("nameLabel").Text);
+			Assert.Equal("Старая мельница", Assert.Single(Grid(form, "dgvAuthorBooks").Rows.Cast<DataGridViewRow>()).Cells[2].Value);
+
+			using (var other = new FB2LibDB.FB2LibDB())
+			{
+				other.Connect(props, false);
+				other.AddAuthor(other.GetUserSession("admin", Encryptor.GetHash("admin")), new FB2Lib.HeaderItems.AuthorType { LastName = new FB2Lib.Elements.TextFieldType("Новиков") });
+			}
+			form.Fire("ReloadAuthorsButton_Click");
+			Assert.Equal(4, authors.Rows.Count);
+		});
+	}
+
+	[Fact]
+	public void TheBookPaneShowsTheBookAndFollowsItsLinks()
+	{
+		var props = Library("book_utf8.fb2", "book_sequence.fb2");
+		Ui.Run(() =>
+		{
+			var form = Ui.Start(props);
+			Grid(form, "dgvAuthors").Select(AuthorId(form, "Звездина"));
+			form.Fire("authorsDataGridView_Click");
+			var books = Grid(form, "dgvAuthorBooks");
+			books.Select((int)books.Rows[0].Cells[0].Value);
+			form.Fire("booksDataGridView_Click");
+			var pane = form.Get<BookPane>("bookPane");
+			Assert.True(pane.Visible);
+			Assert.False(form.Get<AuthorPane>("authorPane").Visible);
+			Assert.Equal("Огни над рекой", pane.Get<Label>("titleLabel").Text);
+			var authorsLabel = pane.Get<LinkLabel>("authorsLabel");
+			Assert.Equal("Звездина А. С.", authorsLabel.Text);
+			Assert.NotNull(pane.Get<PictureBox>("coverPictureBox").Image);
+			Assert.Contains("далёкой", pane.Get<RichTextBox>("richTextBoxAnnotation").Text);
+
+			var genresLabel = pane.Get<LinkLabel>("genresLabel");
+			pane.Call("genresLabel_LinkClicked", genresLabel, new LinkLabelLinkClickedEventArgs(genresLabel.Links[0]));
+			Assert.Same(form.Get<TabPage>("tabPageGenres"), form.Get<TabControl>("tabControlMain").SelectedTab);
+			Assert.Equal("sf", Grid(form, "dgvGenres").CurrentRow.Cells[1].Value);
+
+			Grid(form, "dgvAuthors").Select(AuthorId(form, "Greaves"));
+			pane.Call("authorsLabel_LinkClicked", authorsLabel, new LinkLabelLinkClickedEventArgs(authorsLabel.Links[0]));
+			Assert.Equal(AuthorId(form, "Звездина"), (int)Grid(form, "dgvAuthors").CurrentRow.Cells[0].Value);
+		});
+	}
 }
 
 public class SQLiteProgramJobs() : ProgramJobs("SQLite");

@@ -95,7 +95,7 @@ public static class Ui
 		}
 	}
 
-	public static void Click(this object owner, string handler) => owner.Call(handler, owner, EventArgs.Empty);
+	public static void Fire(this object owner, string handler) => owner.Call(handler, owner, EventArgs.Empty);
 
 	/// <summary>
 	/// Sends a key to a grid's KeyDown handler while the modifier keys are held, as the handlers

@@ -904,7 +904,7 @@ SELECT titleinfo_author.id
                     command.Connection = conn;
                 }
                 command.CommandText = FB2LibDBUtils.GetAuthorSearchString(author, "titleinfo_author");
-                var reader = command.ExecuteReader();
+                using var reader = command.ExecuteReader();
                 if (reader.Read())
                 {
                     authorId = reader.GetInt32(0);
@@ -1147,7 +1147,7 @@ SELECT titleinfo_author.id
                     command.Connection = conn;
                 }
                 command.CommandText = FB2LibDBUtils.GetAuthorSearchString(translator, "translator");
-                var reader = command.ExecuteReader();
+                using var reader = command.ExecuteReader();
                 if (reader.Read())
                 {
                     translatorId = reader.GetInt32(0);
@@ -1248,7 +1248,7 @@ SELECT titleinfo_author.id
                 sequenceSelectCommand.Parameters.Add("@name", DbType.String).Value = sequence.Name;
                 sequenceSelectCommand.Parameters.Add("@parent_id", DbType.Int32).Value = parentId;
 
-                SQLiteDataReader reader = sequenceSelectCommand.ExecuteReader();
+                using SQLiteDataReader reader = sequenceSelectCommand.ExecuteReader();
 
                 sequenceFound = reader.Read();
 
@@ -1340,7 +1340,7 @@ SELECT titleinfo_author.id
                     command.Connection = conn;
                 }
                 command.CommandText = FB2LibDBUtils.GetAuthorSearchString(author, "srctitleinfo_author");
-                var reader = command.ExecuteReader();
+                using var reader = command.ExecuteReader();
                 if (reader.Read())
                 {
                     authorId = reader.GetInt32(0);
@@ -1384,7 +1384,7 @@ SELECT titleinfo_author.id
                 }
                 command.CommandText = FB2LibDBUtils.GetAuthorSearchString(author, "documentinfo_author");
                 command.Transaction = insertTransaction;
-                var reader = command.ExecuteReader();
+                using var reader = command.ExecuteReader();
                 if (reader.Read())
                 {
                     authorId = reader.GetInt32(0);
@@ -1446,7 +1446,7 @@ SELECT titleinfo_author.id
                     command.Connection = conn;
                 }
                 command.CommandText = FB2LibDBUtils.GetAuthorSearchString(publisher, "documentinfo_publisher");
-                var reader = command.ExecuteReader();
+                using var reader = command.ExecuteReader();
                 if (reader.Read())
                 {
                     publisherId = reader.GetInt32(0);
@@ -1722,7 +1722,7 @@ ORDER BY
                 command.CommandText = "select * from titleinfo_author where id = @id";
                 command.Parameters.Add("@id", DbType.Int32).Value = authorId;
 
-                SQLiteDataReader reader = command.ExecuteReader();
+                using SQLiteDataReader reader = command.ExecuteReader();
                 if (reader.Read())
                 {
                     author = FB2LibDBUtils.ParseAuthor(reader, getExtraData, "author");
@@ -1770,7 +1770,7 @@ ORDER BY
     AUTHOR ASC;";
                 cmd.CommandType = CommandType.Text;
                 cmd.Parameters.AddWithValue("@author_id", authorId);
-                SQLiteDataReader reader = cmd.ExecuteReader();
+                using SQLiteDataReader reader = cmd.ExecuteReader();
                 reader.Read();
                 try
                 {
@@ -1854,7 +1854,7 @@ ORDER BY
                     coverSelectCommand.CommandType = CommandType.Text;
                     coverSelectCommand.CommandText = "SELECT id, body FROM book WHERE id = @book_id;";
                     coverSelectCommand.Parameters.Add("@book_id", DbType.Int32).Value = bookId;
-                    SQLiteDataReader coverReader = coverSelectCommand.ExecuteReader();
+                    using SQLiteDataReader coverReader = coverSelectCommand.ExecuteReader();
                     try
                     {
                         while (coverReader.Read())
@@ -1919,7 +1919,7 @@ SELECT custom_info.id AS id,
 
                 {
                     customInfoSelectCommand.Parameters.Add("@book_id", DbType.Int32).Value = bookId;
-                    var customInfoReader = customInfoSelectCommand.ExecuteReader();
+                    using var customInfoReader = customInfoSelectCommand.ExecuteReader();
                     while (customInfoReader.Read())
                     {
                         string info = customInfoReader.GetString(1);
@@ -1946,7 +1946,7 @@ SELECT documentinfo_author.id AS id,
 
                 {
                     documentInfoSelectCommand.Parameters.Add("@book_id", DbType.Int32).Value = bookId;
-                    SQLiteDataReader documentInfoReader = documentInfoSelectCommand.ExecuteReader();
+                    using SQLiteDataReader documentInfoReader = documentInfoSelectCommand.ExecuteReader();
                     while (documentInfoReader.Read())
                     {
                         book.DocumentInfo.DocumentAuthors.Add(FB2LibDBUtils.ParseAuthor(documentInfoReader, false, "author"));
@@ -2027,7 +2027,7 @@ SELECT documentinfo_publisher.id AS id,
 
                     {
                         documentinfoPublishersSelectCommand.Parameters.Add("@book_id", DbType.Int32).Value = bookId;
-                        SQLiteDataReader documentInfoPublishersReader = documentinfoPublishersSelectCommand.ExecuteReader();
+                        using SQLiteDataReader documentInfoPublishersReader = documentinfoPublishersSelectCommand.ExecuteReader();
                         while (documentInfoPublishersReader.Read())
                         {
                             book.DocumentInfo.DocumentPublishers.Add(FB2LibDBUtils.ParseAuthor(documentInfoPublishersReader, false, "publisher"));
