@@ -45,7 +45,7 @@ namespace FB2Lib.Elements
 		/// </summary>
 		public string ToRTF()
 		{
-			var sb = new StringBuilder(@"{\rtf1\ansi\ansicpg1252\deff0{\fonttbl{\f0\fswiss Arial;}{\f1\fmodern Courier New;}}\uc1\f0\fs20" + "\r\n");
+			var sb = new StringBuilder(@"{\rtf1\ansi\ansicpg1252\deff0{\fonttbl{\f0\fswiss Arial;}{\f1\fmodern Courier New;}}\uc1\f0" + "\r\n");
 			Blocks(Element(), sb, 0, "");
 			sb.Append('}');
 			return sb.ToString();
