@@ -259,6 +259,135 @@ public abstract class ProgramJobs(string driver)
 			Assert.Equal(AuthorId(form, "Звездина"), (int)Grid(form, "dgvAuthors").CurrentRow.Cells[0].Value);
 		});
 	}
+
+	/// <summary>
+	/// Starts the program on a library, with an author selected and its books listed.
+	/// </summary>
+	protected static MainForm StartAt(DBConnectionProperties props, string lastName)
+	{
+		var form = Ui.Start(props);
+		Grid(form, "dgvAuthors").Select(AuthorId(form, lastName));
+		form.Fire("authorsDataGridView_Click");
+		return form;
+	}
+
+	[Fact]
+	public void EditingABookChangesItsTitleAuthorsAndGenres()
+	{
+		var props = Library("book_utf8.fb2", "book_sequence.fb2");
+		Ui.Run(() =>
+		{
+			var form = StartAt(props, "Звездина");
+			var books = Grid(form, "dgvAuthorBooks");
+			int bookId = (int)books.Rows[0].Cells[0].Value;
+			books.Select(bookId);
+			Dialogs.Answer(Dialogs.Fill<BookEditForm>(f =>
+			{
+				f.titleTextBox.Text = "Огни над морем";
+				f.AddAuthor(AuthorId(form, "Greaves"));
+				f.RemoveGenre("sf");
+				f.AddGenre("detective");
+				f.okButton.PerformClick();
+			}));
+			form.Fire("EditBookToolStripMenuItem_Click");
+			Assert.Equal("Огни над морем", books.CurrentRow.Cells[2].Value);
+			Assert.Equal("Огни над морем", form.Get<BookPane>("bookPane").Get<Label>("titleLabel").Text);
+			Assert.Equal(2, (int)form.DB.tbAuthors.Select("id=" + AuthorId(form, "Greaves"))[0]["bookCount"]);
+			form.Fire("ReloadAuthorsButton_Click");
+			Assert.Equal(0, (int)form.DB.tbGenres.Select("genre='sf'")[0]["bookCount"]);
+			Assert.Equal(2, (int)form.DB.tbGenres.Select("genre='detective'")[0]["bookCount"]);
+		});
+	}
+
+	[Fact]
+	public void EditingAnAuthorChangesItsNamesAndShiftEGivesANewUid()
+	{
+		var props = Library("book_utf8.fb2");
+		Ui.Run(() =>
+		{
+			var form = StartAt(props, "Звездина");
+			Dialogs.Answer(Dialogs.Fill<AuthorEditForm>(f =>
+			{
+				f.lastNameTextBox.Text = "Светлова";
+				f.emailTextBox.Text = "anna@example.org";
+				f.OkButton.PerformClick();
+			}));
+			form.Call("dgvAuthors_CellDoubleClick", form, new DataGridViewCellEventArgs(1, 0));
+			Assert.Equal("Светлова, Анна Сергеевна", Grid(form, "dgvAuthors").Rows[0].Cells[1].Value);
+			var pane = form.Get<AuthorPane>("authorPane");
+			Assert.Equal("anna@example.org", pane.Get<Label>("emailLabel").Text);
+			Assert.Equal("", pane.Get<Label>("uidLabel").Text);
+			form.Key("authorsDataGridView_KeyDown", Keys.Shift | Keys.E);
+			Assert.True(Guid.TryParse(pane.Get<Label>("uidLabel").Text, out _));
+		});
+	}
+
+	[Fact]
+	public void SettingsAddEditAndDeleteUsers()
+	{
+		var props = Library();
+		Ui.Run(() =>
+		{
+			var form = Ui.Start(props);
+			Dialogs.Answer(Dialogs.Fill<SettingsForm>(settings =>
+			{
+				Dialogs.Answer(Dialogs.Fill<UserEditForm>(f =>
+				{
+					f.userNameTextBox.Text = "reader";
+					f.passwordTextBox.Text = "secret";
+					f.cbUserRights.SelectedValue = UserRights.Read;
+				}));
+				settings.Fire("addUserButton_Click");
+				var list = settings.Get<ListBox>("usersListBox");
+				list.SelectedIndex = list.Items.Cast<DataRowView>().ToList().FindIndex(r => (string)r["username"] == "reader");
+				Dialogs.Answer(Dialogs.Fill<UserEditForm>(f =>
+				{
+					Assert.Equal("reader", f.userNameTextBox.Text);
+					f.passwordTextBox.Text = "changed";
+					f.cbUserRights.SelectedValue = UserRights.Read | UserRights.Write;
+				}));
+				settings.Fire("editUserButton_Click");
+			}));
+			form.Fire("settingsToolStripMenuItem_Click");
+			var reader = form.DB.tbUsers.Select("username='reader'").Single();
+			Assert.Equal((int)(UserRights.Read | UserRights.Write), Convert.ToInt32(reader["rights"]));
+			Assert.Null(form.DB.GetUserSession("reader", Encryptor.GetHash("secret")));
+			Assert.NotNull(form.DB.GetUserSession("reader", Encryptor.GetHash("changed")));
+
+			Dialogs.Answer(Dialogs.Fill<SettingsForm>(settings =>
+			{
+				var list = settings.Get<ListBox>("usersListBox");
+				list.SelectedIndex = list.Items.Cast<DataRowView>().ToList().FindIndex(r => (string)r["username"] == "reader");
+				Dialogs.Answer(Dialogs.Press(DialogResult.Yes));
+				settings.Fire("delUserButton_Click");
+			}));
+			form.Fire("settingsToolStripMenuItem_Click");
+			Assert.Empty(form.DB.tbUsers.Select("username='reader'"));
+		});
+	}
+
+	[Fact]
+	public void DatabaseInformationShowsTheLibrarysFigures()
+	{
+		var props = Library("book_utf8.fb2", "book_sequence.fb2");
+		Ui.Run(() =>
+		{
+			var form = Ui.Start(props);
+			string books = null, authors = null, size = null, place = null;
+			Dialogs.Answer(Dialogs.Fill<DatabaseInformationForm>(f =>
+			{
+				books = f.Get<Label>("booksCountValueLabel").Text;
+				authors = f.Get<Label>("authorsCountValueLabel").Text;
+				size = f.Get<Label>("dbSizeValueLabel").Text;
+				place = f.Get<Label>("placeValueLabel").Text;
+			}));
+			form.Fire("databaseInformationToolStripMenuItem_Click");
+			Assert.Equal("2", books);
+			Assert.Equal("2", authors);
+			Assert.Contains(form.DB.GetDBSize(form.Get<Guid?>("_token")).Split(' ')[0], size);
+			Assert.Contains(driver == "SQLite" ? props.FilePath : props.Database, place);
+		});
+	}
 }
 
 public class SQLiteProgramJobs() : ProgramJobs("SQLite");

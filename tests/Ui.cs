@@ -151,35 +151,36 @@ public static class Ui
 /// </summary>
 public static class Dialogs
 {
-	static readonly Queue<Action<Form>> answers = new();
 	static readonly HashSet<Form> answered = new();
-	static System.Windows.Forms.Timer timer;
+	static readonly List<System.Windows.Forms.Timer> timers = new();
 
 	/// <summary>
 	/// The texts of the message boxes answered so far.
 	/// </summary>
 	public static readonly List<string> Messages = new();
 
+	/// <summary>
+	/// Each call has a timer of its own, so an answer may open and answer a dialog of its own.
+	/// </summary>
 	public static void Answer(params Action<Form>[] next)
 	{
-		foreach (var answer in next)
+		var answers = new Queue<Action<Form>>(next);
+		var timer = new System.Windows.Forms.Timer { Interval = 50 };
+		timer.Tick += (s, e) =>
 		{
-			answers.Enqueue(answer);
-		}
-		if (timer == null)
-		{
-			timer = new System.Windows.Forms.Timer { Interval = 50 };
-			timer.Tick += (s, e) =>
+			var form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && !answered.Contains(f));
+			if (form != null && answers.Count > 0)
 			{
-				var form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && !answered.Contains(f));
-				if (form != null && answers.Count > 0)
+				answered.Add(form);
+				if (answers.Count == 1)
 				{
-					answered.Add(form);
-					answers.Dequeue()(form);
+					timer.Stop();
 				}
-			};
-			timer.Start();
-		}
+				answers.Dequeue()(form);
+			}
+		};
+		timers.Add(timer);
+		timer.Start();
 	}
 
 	/// <summary>
@@ -205,9 +206,8 @@ public static class Dialogs
 
 	public static void Reset()
 	{
-		timer?.Dispose();
-		timer = null;
-		answers.Clear();
+		timers.ForEach(t => t.Dispose());
+		timers.Clear();
 		answered.Clear();
 		Messages.Clear();
 	}
