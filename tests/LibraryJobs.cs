@@ -168,6 +168,20 @@ public abstract class LibraryJobs : IDisposable
 	}
 
 	[Fact]
+	public void ChangeAuthorReportsTheClashingBook()
+	{
+		int id = Add("book_utf8.fb2")[0];
+		DB.FillTables(Token);
+		int oldId = (int)Author("Звездина")["id"];
+		int other = DB.AddAuthor(Token, new AuthorType { LastName = new TextFieldType("Соавторов") });
+		FB2File book = DB.GetBook(Token, id, GetBookOptions.ForEditing);
+		book.TitleInfo.BookAuthorsAdded = [other];
+		DB.UpdateBook(Token, ref book);
+		Assert.Equal(id, DB.ChangeAuthor(Token, [oldId], other));
+		Assert.Single(DB.tbAuthors.Select("id=" + oldId));
+	}
+
+	[Fact]
 	public void DeleteBookAndAuthorTakeTheirLinksAlong()
 	{
 		int[] ids = Add("book_utf8.fb2", "book_1251.fb2");
@@ -320,17 +334,4 @@ public class PostgresLibraryJobs() : LibraryJobs("Postgresql")
 		Assert.ThrowsAny<Exception>(() => new FB2LibDB.FB2LibDB().TestConnection(wrong));
 	}
 
-	[Fact]
-	public void ChangeAuthorReportsTheClashingBook()
-	{
-		int id = Add("book_utf8.fb2")[0];
-		DB.FillTables(Token);
-		int oldId = (int)Author("Звездина")["id"];
-		int other = DB.AddAuthor(Token, new AuthorType { LastName = new TextFieldType("Соавторов") });
-		FB2File book = DB.GetBook(Token, id, GetBookOptions.ForEditing);
-		book.TitleInfo.BookAuthorsAdded = [other];
-		DB.UpdateBook(Token, ref book);
-		Assert.Equal(id, DB.ChangeAuthor(Token, [oldId], other));
-		Assert.Single(DB.tbAuthors.Select("id=" + oldId));
-	}
 }

@@ -9,7 +9,7 @@ namespace NowhereLib.Tests;
 /// <summary>
 /// The jobs of the program, run through MainForm as Program.Main creates it, once per plug-in.
 /// </summary>
-public abstract class ProgramJobs(string driver)
+public abstract partial class ProgramJobs(string driver)
 {
 	/// <summary>
 	/// A new database of this plug-in holding the books.

@@ -20,6 +20,11 @@ public static class Support
 	public static FB2File Read(string name)
 	{
 		using var stream = File.OpenRead(Path.Combine(DataDir, name));
+		return Read(stream);
+	}
+
+	public static FB2File Read(Stream stream)
+	{
 		return new FB2Reader().Read(stream, new XmlLoadSettings(new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore }, LoadOptions.PreserveWhitespace));
 	}
 

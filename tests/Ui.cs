@@ -70,6 +70,9 @@ public static class Ui
 	{
 		form.Show();
 		Application.DoEvents();
+		// Background work reports back to this thread, as to the program's main thread: Mono's
+		// own WinForms context posts to the first thread that made one.
+		SynchronizationContext.SetSynchronizationContext(new ThreadContext());
 		return form;
 	}
 
@@ -123,6 +126,20 @@ public static class Ui
 		return new Release(() => codes.ForEach(c => state[c] = 0));
 	}
 
+	sealed class ThreadContext : SynchronizationContext
+	{
+		readonly Control control = new();
+
+		public ThreadContext()
+		{
+			control.CreateControl();
+		}
+
+		public override void Post(SendOrPostCallback d, object state) => control.BeginInvoke(d, state);
+
+		public override void Send(SendOrPostCallback d, object state) => control.Invoke(d, state);
+	}
+
 	sealed class Release(Action action) : IDisposable
 	{
 		public void Dispose() => action();
@@ -172,6 +189,8 @@ public static class Dialogs
 			if (form != null && answers.Count > 0)
 			{
 				answered.Add(form);
+				// A form shown again (MainForm keeps its CombineAuthorForm) is answered again.
+				form.VisibleChanged += (o, a) => answered.Remove(form);
 				if (answers.Count == 1)
 				{
 					timer.Stop();

@@ -476,8 +476,9 @@ SELECT titleinfo_author.id
 
         /// <summary>
         /// Moves every book link from the old author ids to newAuthor. The old author rows
-        /// themselves stay in titleinfo_author. The result is always 0, whatever the number of rows
-        /// changed.
+        /// themselves stay in titleinfo_author. The result is 0, whatever the number of rows
+        /// changed; when a book already has newAuthor, the key refuses the move, nothing moves and
+        /// the id of that book is returned, as the PostgreSQL plug-in does.
         /// </summary>
         public int ChangeAuthor(int[] oldAuthorsIds, int newAuthor)
         {
@@ -491,9 +492,18 @@ SELECT titleinfo_author.id
                 {
                     command.ExecuteNonQuery();
                 }
-                catch (Exception)
+                catch (SQLiteException)
                 {
-                    throw;
+                    command.CommandText = "select book_id from book_titleinfo_author where author_id = @newAuthor and book_id in " +
+                                          "(select book_id from book_titleinfo_author where author_id in (select value from json_each(@oldAuthors)));";
+                    command.Parameters.Add("@newAuthor", DbType.Int32).Value = newAuthor;
+                    command.Parameters.Add("@oldAuthors", DbType.String).Value = "[" + ids + "]";
+                    var bookId = command.ExecuteScalar();
+                    if (bookId == null)
+                    {
+                        throw;
+                    }
+                    return Convert.ToInt32(bookId);
                 }
                 return 0;
             }
