@@ -8,11 +8,11 @@ namespace NowhereLib.Tests;
 
 /// <summary>
 /// Runs the program's forms for a test: MainForm as Program.Main creates it, on a UI thread of its
-/// own under the X display, with the config beside the test host, which MainForm reads first.
+/// own under the X display, with the config in the home folder that test.runsettings gives.
 /// </summary>
 public static class Ui
 {
-	public static string ConfigPath => Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "NowhereLib.config");
+	public static string ConfigPath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "NowhereLib.config");
 
 	/// <summary>
 	/// Runs body on a new UI thread and passes on what it throws.
@@ -62,6 +62,7 @@ public static class Ui
 			config.dBConnections.Add(props);
 		}
 		config.DefaultConnectionName = connections.FirstOrDefault()?.Name;
+		Directory.CreateDirectory(Path.GetDirectoryName(ConfigPath));
 		config.Save(ConfigPath);
 		return Show(new MainForm());
 	}
