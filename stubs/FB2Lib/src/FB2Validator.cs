@@ -1,5 +1,6 @@
 // Stands in for the FB2 (FictionBook 2) library: checking a file before it is imported.
 
+using System.Globalization;
 using System.Xml;
 using System.Xml.Linq;
 using FB2Lib.Elements;
@@ -8,8 +9,8 @@ namespace FB2Lib
 {
 	/// <summary>
 	/// Checks what the FB2 format requires: well-formed XML, a FictionBook root in the FB2
-	/// namespace, a title-info with genre, author, book-title and lang, a body, and binaries
-	/// that decode.
+	/// namespace, a title-info with genre, author, book-title and lang, a document-info with
+	/// author, date, id and version, a body, and binaries that decode.
 	/// </summary>
 	public static class FB2Validator
 	{
@@ -60,6 +61,22 @@ namespace FB2Lib
 					problems.Add("title-info has no book-title.");
 				if (string.IsNullOrEmpty(Fb2Xml.Text(titleInfo.Element(ns + "lang"))))
 					problems.Add("title-info has no lang.");
+			}
+			XElement documentInfo = root.Element(ns + "description")?.Element(ns + "document-info");
+			if (documentInfo == null)
+			{
+				problems.Add("description/document-info is missing.");
+			}
+			else
+			{
+				if (!documentInfo.Elements(ns + "author").Any(HasName))
+					problems.Add("document-info has no author with a name or a nickname.");
+				if (documentInfo.Element(ns + "date") == null)
+					problems.Add("document-info has no date.");
+				if (string.IsNullOrEmpty(Fb2Xml.Text(documentInfo.Element(ns + "id"))))
+					problems.Add("document-info has no id.");
+				if (!float.TryParse(Fb2Xml.Text(documentInfo.Element(ns + "version")), NumberStyles.Float, CultureInfo.InvariantCulture, out _))
+					problems.Add("document-info has no version number.");
 			}
 			if (!root.Elements(ns + "body").Any())
 				problems.Add("The book has no body.");
