@@ -303,26 +303,40 @@ public abstract partial class ProgramJobs
 	}
 
 	[Fact]
-	public void TheExternalReaderSetInSettingsOpensTheBook()
+	public void TheReaderAndWinMergeSetInSettingsOpenAndCompareBooks()
 	{
-		var props = Library("book_utf8.fb2");
+		var props = Library("book_utf8.fb2", "book_1251.fb2");
 		string folder = Support.NewFolder();
 		string reader = Path.Combine(folder, "reader.sh");
 		File.WriteAllText(reader, "#!/bin/sh\ncat \"$1\" >> \"$(dirname \"$0\")/read.txt\"\n");
-		System.Diagnostics.Process.Start("chmod", "+x " + reader).WaitForExit();
+		string winMerge = Path.Combine(folder, "winmerge.sh");
+		File.WriteAllText(winMerge, "#!/bin/sh\necho \"$@\" > \"$(dirname \"$0\")/compared.txt\"\n");
+		System.Diagnostics.Process.Start("chmod", $"+x {reader} {winMerge}").WaitForExit();
 		Ui.Run(() =>
 		{
 			var form = StartAt(props, "Звездина");
-			Dialogs.Answer(Dialogs.Fill<SettingsForm>(f => f.Get<TextBox>("textBoxExtReaderPath").Text = reader));
+			Dialogs.Answer(Dialogs.Fill<SettingsForm>(f =>
+			{
+				f.Get<TextBox>("textBoxExtReaderPath").Text = reader;
+				f.Get<TextBox>("textBoxWinMergePath").Text = winMerge;
+				var useWinMerge = f.Get<CheckBox>("checkBoxUseWinMerge");
+				useWinMerge.Focus();
+				useWinMerge.Checked = true;
+				f.Get<Button>("OkButton").Focus();
+				Application.DoEvents();
+			}));
 			form.Fire("settingsToolStripMenuItem_Click");
 			var books = Grid(form, "dgvAuthorBooks");
-			books.Select(Ids(books)[0]);
+			int id = Ids(books)[0];
+			books.Select(id);
 			form.Fire("booksDataGridView_DoubleClick");
 			form.Key("booksDataGridView_KeyDown", Keys.Return);
+			form.Call("CompareBooks", false, id, form.DB.GetBooksIds(form.Get<Guid?>("_token"), 0).Single(i => i != id));
 		});
 		string read = File.ReadAllText(Path.Combine(folder, "read.txt"));
 		Assert.Equal(2, read.Split(["<FictionBook"], StringSplitOptions.None).Length - 1);
 		Assert.Contains("Огни над рекой", read);
+		Assert.Contains("/e /maximize /m Full /u", File.ReadAllText(Path.Combine(folder, "compared.txt")));
 	}
 
 	[Fact]
