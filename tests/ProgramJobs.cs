@@ -75,12 +75,11 @@ public abstract partial class ProgramJobs(string driver)
 		form.Get<TextBox>("passwordTextBox").Text = props.Password;
 	}
 
-	protected DBConnectionProperties NewPlace() => driver == "SQLite" ? Support.NewSQLite() : Support.NewPostgres();
 
 	[Fact]
 	public void ConnectionsFormCreatesTestsAndConnectsThroughTheLoginForm()
 	{
-		var props = NewPlace();
+		var props = Support.NewPlace(driver);
 		Ui.Run(() =>
 		{
 			var form = Ui.Start();
@@ -130,7 +129,7 @@ public abstract partial class ProgramJobs(string driver)
 	[Fact]
 	public void TestingAConnectionThatCannotWorkSaysSo()
 	{
-		var props = NewPlace();
+		var props = Support.NewPlace(driver);
 		props.FilePath += ".missing";
 		props.Password = "wrong";
 		Ui.Run(() =>

@@ -64,9 +64,14 @@ public static class Support
 		return props;
 	}
 
+	/// <summary>
+	/// Where a new database of the driver goes: a file path, or an empty server database.
+	/// </summary>
+	public static DBConnectionProperties NewPlace(string driver) => driver == "SQLite" ? NewSQLite() : NewPostgres();
+
 	public static DBConnectionProperties NewDatabase(string driver)
 	{
-		var props = driver == "SQLite" ? NewSQLite() : NewPostgres();
+		var props = NewPlace(driver);
 		using var db = new FB2LibDB.FB2LibDB();
 		db.Create(props);
 		return props;
