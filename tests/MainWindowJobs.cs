@@ -244,13 +244,25 @@ public abstract partial class ProgramJobs
 				form.Fire("authorsDataGridView_Click");
 				var books = Grid(form, "dgvAuthorBooks");
 				books.Select(Ids(books));
+				var item = menu.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == target.Name);
+				if (target == saved)
+				{
+					// A saved password that is no longer right moves nothing and gives the window back.
+					config.dBConnections[1].SavedPassword = Encryptor.GetHash("wrong");
+					Dialogs.Answer(Dialogs.Press(DialogResult.OK));
+					form.Call("bookMove_Click", item, EventArgs.Empty);
+					Assert.True(form.Get<TabControl>("tabControlMain").Enabled);
+					Assert.False(form.Get<ToolStripSplitButton>("toolStripSplitButton1").Visible);
+					config.dBConnections[1].SavedPassword = Encryptor.GetHash("admin");
+					books.Select(Ids(books));
+				}
 				Dialogs.Answer(Dialogs.Fill<UserAuthForm>(f =>
 				{
 					f.Get<TextBox>("userNameTextBox").Text = "admin";
 					f.Get<TextBox>("passwordTextBox").Text = "admin";
 					f.Fire("OkButton_Click");
 				}));
-				form.Call("bookMove_Click", menu.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == target.Name), EventArgs.Empty);
+				form.Call("bookMove_Click", item, EventArgs.Empty);
 				Assert.Empty(Ids(books));
 			}
 			Assert.Equal(0, form.DB.GetBooksCount(form.Get<Guid?>("_token")));
@@ -415,7 +427,7 @@ public abstract partial class ProgramJobs
 	[Fact]
 	public void CtrlCCopiesCtrlASelectsAndTheStopButtonEndsALongDelete()
 	{
-		var props = Library("book_utf8.fb2", "book_sequence.fb2", "book_1251.fb2");
+		var props = LibraryWithTwins();
 		Ui.Run(() =>
 		{
 			var form = StartAt(props, "Звездина");
@@ -426,23 +438,32 @@ public abstract partial class ProgramJobs
 			form.Key("authorsDataGridView_KeyDown", Keys.Control | Keys.C);
 			Assert.Equal("Звездина, Анна Сергеевна", Clipboard.GetText());
 			form.Key("booksDataGridView_KeyDown", Keys.Control | Keys.A);
-			Assert.Equal(books.Rows.Count, books.SelectedRows.Count);
+			Assert.Equal(2, books.SelectedRows.Count);
+
+			void StopWhenShown()
+			{
+				var stop = new System.Windows.Forms.Timer { Interval = 10 };
+				stop.Tick += (s, e) =>
+				{
+					if (form.Get<ToolStripSplitButton>("toolStripSplitButton1").Visible)
+					{
+						stop.Stop();
+						form.Fire("toolStripSplitButton1_ButtonClick");
+					}
+				};
+				stop.Start();
+			}
+			Dialogs.Answer(Dialogs.Press(DialogResult.OK));
+			StopWhenShown();
+			form.Key("booksDataGridView_KeyDown", Keys.Delete);
+			Assert.Single(Ids(books));
 
 			var authors = Grid(form, "dgvAuthors");
 			authors.SelectAll();
 			Dialogs.Answer(Dialogs.Press(DialogResult.Yes));
-			var stop = new System.Windows.Forms.Timer { Interval = 10 };
-			stop.Tick += (s, e) =>
-			{
-				if (form.Get<ToolStripSplitButton>("toolStripSplitButton1").Visible)
-				{
-					stop.Stop();
-					form.Fire("toolStripSplitButton1_ButtonClick");
-				}
-			};
-			stop.Start();
+			StopWhenShown();
 			form.Key("authorsDataGridView_KeyDown", Keys.Delete);
-			Assert.Equal(2, authors.Rows.Count);
+			Assert.Equal(1, authors.Rows.Count);
 		});
 	}
 

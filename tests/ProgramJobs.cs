@@ -161,6 +161,18 @@ public abstract partial class ProgramJobs(string driver)
 			Assert.Equal(second.Name, form.DB.CurrentConnection.Name);
 			Assert.Equal(2, Grid(form, "dgvAuthors").Rows.Count);
 			Assert.Contains(second.Name, form.Text);
+
+			// A wrong saved password and then a cancelled login leave the database closed and
+			// the window's controls off.
+			form.config.dBConnections[0].SavedPassword = Encryptor.GetHash("wrong");
+			var firstItem = form.Get<ToolStripMenuItem>("connectionsToolStripMenuItem").DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == first.Name);
+			Dialogs.Answer(Dialogs.Press(DialogResult.OK));
+			form.Call("ConnectionMenuItem_Click", firstItem, EventArgs.Empty);
+			Assert.False(form.Get<ToolStripMenuItem>("databaseInformationToolStripMenuItem").Enabled);
+			Dialogs.Answer(Dialogs.Fill<UserAuthForm>(f => { }, DialogResult.Cancel));
+			form.Call("ConnectionMenuItem_Click", firstItem, EventArgs.Empty);
+			Assert.False(form.DB.Connected);
+			Assert.False(form.Get<TabControl>("tabControlMain").Enabled);
 		});
 	}
 
@@ -182,6 +194,14 @@ public abstract partial class ProgramJobs(string driver)
 			form.Close();
 		});
 		Assert.Empty(Config.Read(Ui.ConfigPath).dBConnections[0].SavedUsername ?? "");
+		// The next start asks for a login; a cancelled one opens the window on no database.
+		Ui.Run(() =>
+		{
+			Dialogs.Answer(Dialogs.Fill<UserAuthForm>(f => { }, DialogResult.Cancel));
+			var form = Ui.Show(new MainForm());
+			Assert.False(form.DB.Connected);
+			Assert.False(form.Get<TabControl>("tabControlMain").Enabled);
+		});
 	}
 
 	[Fact]
@@ -330,6 +350,7 @@ public abstract partial class ProgramJobs(string driver)
 			var form = Ui.Start(props);
 			Dialogs.Answer(Dialogs.Fill<SettingsForm>(settings =>
 			{
+				Assert.True(settings.Get<Button>("editUserButton").Enabled);
 				Dialogs.Answer(Dialogs.Fill<UserEditForm>(f =>
 				{
 					f.userNameTextBox.Text = "reader";

@@ -430,8 +430,10 @@ namespace NowhereLib
                     {
                         MessageBox.Show("Сохраненный пароль неверен!", "Невозможно подключиться.", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         // EndInsert is called on every way out, so the target's insert session is
-                        // always closed.
+                        // always closed, and the window is given back.
                         TargetDb.EndInsert();
+                        DisableProgressBar();
+                        EnableControls(true);
                         return;
                     }
                     try
@@ -442,6 +444,8 @@ namespace NowhereLib
                     {
                         MessageBox.Show(ex.Message, GlobalStrings.ConnectionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         TargetDb.EndInsert();
+                        DisableProgressBar();
+                        EnableControls(true);
                         return;
                     }
                 }
@@ -523,6 +527,8 @@ namespace NowhereLib
         private void ConnectToDB(FB2LibDB.DBConnectionProperties props)
         {
             Application.DoEvents();
+            // Every way out before the end leaves the window as at a start with no connection.
+            EnableControls(false);
             try
             {
                 DB.Connect(props, true);
@@ -572,6 +578,11 @@ namespace NowhereLib
                         DB.FillTables(_token);
                         Cursor.Current = Cursors.Default;
                     }
+                    else
+                    {
+                        DB.Disconnect();
+                        return;
+                    }
                 }
             }
             else
@@ -583,6 +594,11 @@ namespace NowhereLib
                     _token = uaf.token;
                     DB.FillTables(_token);
                     Cursor.Current = Cursors.Default;
+                }
+                else
+                {
+                    DB.Disconnect();
+                    return;
                 }
             }
             
@@ -1589,6 +1605,7 @@ namespace NowhereLib
                     IncrementProgress();
                     Application.DoEvents();
                     DB.DeleteBook(_token, id);
+                    if (stopOperations) break;
                 }
                 Cursor.Current = Cursors.Default;
                 DisableProgressBar();

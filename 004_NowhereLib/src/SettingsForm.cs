@@ -33,13 +33,14 @@ namespace NowhereLib
 
             usersBS = new BindingSource();
             usersBS.DataSource = _DB.tbUsers;
-            // OnUserSelect is subscribed before the list box is bound, so the first row that
-            // becomes current also updates the Edit button.
+            // OnUserSelect follows every row that becomes current, and is called once below for
+            // the first one, which does not raise the event under Mono.
             usersBS.CurrentItemChanged += OnUserSelect;
             usersListBox.DataSource = usersBS;
             // The "username" column name must match tbUsers. OnUserSelect and the delete prompt
             // read the same column.
             usersListBox.DisplayMember = "username";
+            OnUserSelect(usersBS, EventArgs.Empty);
             checkBoxResetAuthor.DataBindings.Add("Checked", _config, "ResetFilterOnAuthorSelect");
             checkBoxUseCache.DataBindings.Add("Checked", _config, "UseCache");
             checkBoxUseWinMerge.DataBindings.Add("Checked", _config, "UseWinMerge");
