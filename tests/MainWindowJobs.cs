@@ -72,6 +72,11 @@ public abstract partial class ProgramJobs
 		{
 			var form = Ui.Start(props);
 			var table = (DataTable)form.Get<DataGridView>("importDataGridView").DataSource;
+			// The import thread changes no table that a grid shows; only the UI thread does.
+			var ui = Thread.CurrentThread;
+			int changedElsewhere = 0;
+			table.ColumnChanged += (s, e) => changedElsewhere += Thread.CurrentThread == ui ? 0 : 1;
+			form.DB.tbAuthors.RowChanged += (s, e) => changedElsewhere += Thread.CurrentThread == ui ? 0 : 1;
 			form.Call("AddFileList", new object[] { Directory.GetFiles(inbox).OrderBy(f => f).ToArray() });
 			form.Fire("toolStripButtonStartImport_Click");
 			WaitFor(() => form.Get<ToolStripButton>("toolStripButtonStartImport").Enabled);
@@ -83,6 +88,7 @@ public abstract partial class ProgramJobs
 			Assert.Equal(ImportResult.Ok, results["packed.zip"]);
 			Assert.Equal(3, Grid(form, "dgvAuthors").Rows.Count);
 			Assert.Equal(3, form.DB.GetBooksCount(form.Get<Guid?>("_token")));
+			Assert.Equal(0, changedElsewhere);
 
 			form.Fire("ClearListToolStripMenuItem_Click");
 			Assert.Equal(0, table.Rows.Count);

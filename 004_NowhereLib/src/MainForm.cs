@@ -990,11 +990,12 @@ namespace NowhereLib
             _backgroundWorker.DoWork += ImportBooksFromTable;
             _backgroundWorker.ProgressChanged += ImportProgressChanged;
             _backgroundWorker.RunWorkerCompleted += ImportCompleted;
-            if (!_backgroundWorker.IsBusy) _backgroundWorker.RunWorkerAsync();
+            if (!_backgroundWorker.IsBusy) _backgroundWorker.RunWorkerAsync(tbImport.Copy());
         }
         /// <summary>
-        /// This runs on the BackgroundWorker thread. Progress goes out through ReportProgress,
-        /// whose ProgressChanged handler runs on the UI thread.
+        /// This runs on the BackgroundWorker thread and changes no table that a grid shows: the
+        /// results go into a copy of the list, and each row goes out with its progress through
+        /// ReportProgress, whose ProgressChanged handler runs on the UI thread.
         /// </summary>
         private void ImportBooksFromTable(object sender, DoWorkEventArgs e)
         {
@@ -1005,10 +1006,12 @@ namespace NowhereLib
             // Each row adds an equal share of 100 percent. With 8 rows the step is 12.5, so after
             // the third row 37.5 is reported as 37. With no rows the loop body never runs.
             float step = 100f / tbImport.Rows.Count;
-            // Every AddBook call in the loop happens between BeginInsert and EndInsert on the main
-            // database.
-            DB.BeginInsert(_props, true);
-            foreach (DataRow row in tbImport.Rows)
+            // Every AddBook call in the loop happens between BeginInsert and EndInsert on a
+            // database object of the import's own, as bookMove_Click moves books, so the main one
+            // is neither changed nor in insert mode on this thread; ImportCompleted reloads it.
+            using FB2LibDB.FB2LibDB importDB = new FB2LibDB.FB2LibDB();
+            importDB.BeginInsert(_props, false);
+            foreach (DataRow row in ((DataTable)e.Argument).Rows)
             {
                 progress += step;
                 string filePath = row["filePath"].ToString();
@@ -1021,7 +1024,7 @@ namespace NowhereLib
                     try
                     {
                         bookStream = File.OpenRead(filePath);
-                        bool added = AddBookStream(bookStream, filePath);
+                        bool added = AddBookStream(bookStream, filePath, importDB);
                         // The stream must be closed before File.Move, because an open handle on
                         // the file stops it from being moved.
                         bookStream.Close();
@@ -1071,7 +1074,7 @@ namespace NowhereLib
                         {
                             entryStream.CopyTo(memoryStream);
                             memoryStream.Seek(0, SeekOrigin.Begin);
-                            added = AddBookStream(memoryStream, filePath);
+                            added = AddBookStream(memoryStream, filePath, importDB);
                         }
                         // This runs after the using block has closed the archive, so the zip file
                         // is no longer held open when it is moved.
@@ -1100,6 +1103,7 @@ namespace NowhereLib
                         row["result"] = ImportResult.ArchiveError;
                     }
                 }
+                worker.ReportProgress((int)progress, row);
                 // Cancellation is checked only after the current file has been handled and moved,
                 // so a stop never leaves a file half-imported.
                 if (worker.CancellationPending)
@@ -1107,21 +1111,23 @@ namespace NowhereLib
                     e.Cancel = true;
                     break;
                 }
-                worker.ReportProgress((int)progress);
             }
-            DB.EndInsert();
+            importDB.EndInsert();
         }
         private void ImportCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             toolStripButtonStartImport.Enabled = true;
             toolStripButtonStopImport.Enabled = false;
             DisableProgressBar();
+            ReloadAuthorsButton_Click(sender, e);
         }
         private void ImportProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             UpdateProgress(e.ProgressPercentage);
+            DataRow row = (DataRow)e.UserState;
+            tbImport.Rows[row.Table.Rows.IndexOf(row)]["result"] = row["result"];
         }
-        private bool AddBookStream(Stream bookStream, string file)
+        private bool AddBookStream(Stream bookStream, string file, FB2LibDB.FB2LibDB importDB)
         {
             string validationErrors = FB2Validator.Validate(bookStream);
             if (validationErrors != "")
@@ -1135,7 +1141,7 @@ namespace NowhereLib
             // Validation read the stream to its end, so it is rewound before the reader parses it.
             bookStream.Seek(0, SeekOrigin.Begin);
             FB2File book = new FB2Reader().Read(bookStream, loadSettings);
-            DB.AddBook(_token, book);
+            importDB.AddBook(_token, book);
             return true;
         }
         private void EnableProgressBar(string text, int minimum, int maximum)
