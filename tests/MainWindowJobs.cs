@@ -358,6 +358,37 @@ public abstract partial class ProgramJobs
 	}
 
 	[Fact]
+	public void WithNoReaderSetXdgOpenGetsTheBook()
+	{
+		var props = Library("book_utf8.fb2");
+		string folder = Support.NewFolder();
+		File.WriteAllText(Path.Combine(folder, "xdg-open"), "#!/bin/sh\necho \"$1\" >> \"$(dirname \"$0\")/opened.txt\"\ncat \"$1\" >> \"$(dirname \"$0\")/opened.txt\"\n");
+		System.Diagnostics.Process.Start("chmod", $"+x {folder}/xdg-open").WaitForExit();
+		string path = Environment.GetEnvironmentVariable("PATH");
+		Environment.SetEnvironmentVariable("PATH", folder + ":" + path);
+		try
+		{
+			Ui.Run(() =>
+			{
+				var form = StartAt(props, "Звездина");
+				var books = Grid(form, "dgvAuthorBooks");
+				books.Select(Ids(books)[0]);
+				form.Fire("booksDataGridView_DoubleClick");
+				form.Key("booksDataGridView_KeyDown", Keys.Return);
+				Assert.True(form.Visible);
+			});
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("PATH", path);
+		}
+		string opened = File.ReadAllText(Path.Combine(folder, "opened.txt"));
+		Assert.Equal(2, opened.Split(["<FictionBook"], StringSplitOptions.None).Length - 1);
+		Assert.Contains(Path.GetTempPath(), opened);
+		Assert.Contains(".fb2", opened);
+	}
+
+	[Fact]
 	public void ReadLaterAndAuthorMarksToggleInTheGrids()
 	{
 		var props = Library("book_utf8.fb2");

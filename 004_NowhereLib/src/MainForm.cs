@@ -1839,7 +1839,7 @@ namespace NowhereLib
             }
             else
             {
-                Process myProcess = Process.Start(new ProcessStartInfo(tmpFile)
+                Process myProcess = Process.Start(Environment.OSVersion.Platform == PlatformID.Unix ? new ProcessStartInfo("xdg-open") { Arguments = $"\"{tmpFile}\"" } : new ProcessStartInfo(tmpFile)
                 {
                     UseShellExecute = true
                 });
