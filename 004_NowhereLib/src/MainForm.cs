@@ -1002,16 +1002,17 @@ namespace NowhereLib
             BackgroundWorker worker = sender as BackgroundWorker;
             if (worker == null) return;
 
+            DataTable importList = (DataTable)e.Argument;
             float progress = 0f;
             // Each row adds an equal share of 100 percent. With 8 rows the step is 12.5, so after
             // the third row 37.5 is reported as 37. With no rows the loop body never runs.
-            float step = 100f / tbImport.Rows.Count;
+            float step = 100f / importList.Rows.Count;
             // Every AddBook call in the loop happens between BeginInsert and EndInsert on a
             // database object of the import's own, as bookMove_Click moves books, so the main one
             // is neither changed nor in insert mode on this thread; ImportCompleted reloads it.
             using FB2LibDB.FB2LibDB importDB = new FB2LibDB.FB2LibDB();
             importDB.BeginInsert(_props, false);
-            foreach (DataRow row in ((DataTable)e.Argument).Rows)
+            foreach (DataRow row in importList.Rows)
             {
                 progress += step;
                 string filePath = row["filePath"].ToString();
@@ -1839,10 +1840,10 @@ namespace NowhereLib
             }
             else
             {
-                Process myProcess = Process.Start(Environment.OSVersion.Platform == PlatformID.Unix ? new ProcessStartInfo("xdg-open") { Arguments = $"\"{tmpFile}\"" } : new ProcessStartInfo(tmpFile)
-                {
-                    UseShellExecute = true
-                });
+                // Mono's shell execute does not pass a document on, so on Unix xdg-open gets it.
+                Process myProcess = Process.Start(Environment.OSVersion.Platform == PlatformID.Unix
+                    ? new ProcessStartInfo("xdg-open") { Arguments = $"\"{tmpFile}\"" }
+                    : new ProcessStartInfo(tmpFile) { UseShellExecute = true });
                 myProcess.WaitForExit();
                 File.Delete(tmpFile);
             }
