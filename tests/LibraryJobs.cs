@@ -130,6 +130,7 @@ public abstract class LibraryJobs : IDisposable
 		DB.FillTables(Token);
 		int sequenceId = (int)DB.tbSequences.Rows[0]["SequenceId"];
 		book.TitleInfo.SequencesAdded = [new SequenceType { Id = sequenceId, Number = 5 }];
+		book.DocumentInfo.DocumentVersion = null;
 		DB.UpdateBook(Token, ref book);
 
 		FB2File stored = DB.GetBook(Token, ids[0], GetBookOptions.ForEditing);
@@ -137,7 +138,19 @@ public abstract class LibraryJobs : IDisposable
 		Assert.Equal(2, stored.TitleInfo.BookAuthors.Count);
 		Assert.Equal("detective", Assert.Single(stored.TitleInfo.Genres).Genre);
 		Assert.Equal(5, Assert.Single(stored.TitleInfo.Sequences).Number);
+		Assert.Null(stored.DocumentInfo.DocumentVersion);
 		Assert.Equal(1, Author("Новиков")["bookCount"]);
+	}
+
+	[Fact]
+	public void AGenreOutsideTheListComesBackWithItsBook()
+	{
+		FB2File book = Support.Read("book_utf8.fb2");
+		book.TitleInfo.Genres.Add(new TitleGenreType("sf_unlisted", "", 100));
+		DB.BeginInsert(Props, true);
+		int id = DB.AddBook(Token, book);
+		DB.EndInsert();
+		Assert.Equal(["sf", "sf_unlisted"], DB.GetBook(Token, id, GetBookOptions.All).TitleInfo.Genres.Select(g => g.Genre).OrderBy(g => g));
 	}
 
 	[Fact]
@@ -258,6 +271,27 @@ public abstract class LibraryJobs : IDisposable
 	}
 
 	[Fact]
+	public void BooksWithNoHashAreNoDuplicates()
+	{
+		int[] ids = Add("book_utf8.fb2", "book_1251.fb2", "book_sequence.fb2");
+		DB.UpdateHash(Token, ids[2], null);
+		Assert.Equal([ids[2]], DB.GetBooksWithoutHash(Token));
+		DB.ClearHashes(Token);
+		Assert.Empty(DB.GetDuplicatesByHash(Token, ids));
+		Assert.Equal(0, DB.DeleteDuplicatesByHash(Token, ids));
+		Assert.Equal(0, DB.DeleteDuplicatesByHash(Token));
+		Assert.Equal(3, DB.GetBooksCount(Token));
+	}
+
+	[Fact]
+	public void TestConnectionGoesToTheDriverItIsGiven()
+	{
+		var other = Support.NewDatabase(Props.DriverName == "SQLite" ? "Postgresql" : "SQLite");
+		DB.TestConnection(other);
+		Assert.Equal(0, DB.GetBooksCount(Token));
+	}
+
+	[Fact]
 	public void CountsIdsAndSizeDescribeTheLibrary()
 	{
 		int[] ids = Add("book_utf8.fb2", "book_1251.fb2", "book_sequence.fb2");
@@ -332,6 +366,7 @@ public class PostgresLibraryJobs() : LibraryJobs("Postgresql")
 		var wrong = Props.Copy();
 		wrong.Password = "wrong";
 		Assert.ThrowsAny<Exception>(() => new FB2LibDB.FB2LibDB().TestConnection(wrong));
+		Assert.Throws<FB2LibDB.Exceptions.ConnectionErrorException>(() => new FB2LibDB.FB2LibDB().BeginInsert(wrong, false));
 	}
 
 }

@@ -68,6 +68,7 @@ public abstract partial class ProgramJobs
 		File.Copy(Path.Combine(Support.DataDir, "broken.fb2"), Path.Combine(inbox, "broken.fb2"));
 		File.Copy(Path.Combine(Support.DataDir, "book_utf8.fb2"), Path.Combine(inbox, "again.fb2"));
 		File.WriteAllText(Path.Combine(inbox, "notazip.zip"), "not a zip");
+		File.Copy(Path.Combine(Support.DataDir, "broken.fb2"), Path.Combine(inbox, "locked.fb2"));
 		Ui.Run(() =>
 		{
 			var form = Ui.Start(props);
@@ -78,12 +79,20 @@ public abstract partial class ProgramJobs
 			table.ColumnChanged += (s, e) => changedElsewhere += Thread.CurrentThread == ui ? 0 : 1;
 			form.DB.tbAuthors.RowChanged += (s, e) => changedElsewhere += Thread.CurrentThread == ui ? 0 : 1;
 			form.Call("AddFileList", new object[] { Directory.GetFiles(inbox).OrderBy(f => f).ToArray() });
-			form.Fire("toolStripButtonStartImport_Click");
-			WaitFor(() => form.Get<ToolStripButton>("toolStripButtonStartImport").Enabled);
+			// A file held open elsewhere cannot be read; it goes to the bad files and the rest
+			// go on.
+			Dialogs.Answer(Dialogs.Press(DialogResult.OK));
+			using (new FileStream(Path.Combine(inbox, "locked.fb2"), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+			{
+				form.Fire("toolStripButtonStartImport_Click");
+				WaitFor(() => form.Get<ToolStripButton>("toolStripButtonStartImport").Enabled);
+			}
+			Assert.Empty(Dialogs.Messages);
 			var results = table.Rows.Cast<DataRow>().ToDictionary(r => (string)r["fileName"], r => (ImportResult)r["result"]);
 			Assert.Equal(ImportResult.Duplicate, results["again.fb2"]);
 			Assert.Equal(ImportResult.ValidationError, results["broken.fb2"]);
 			Assert.Equal(ImportResult.Ok, results["good.fb2"]);
+			Assert.Equal(ImportResult.Bug, results["locked.fb2"]);
 			Assert.Equal(ImportResult.ArchiveError, results["notazip.zip"]);
 			Assert.Equal(ImportResult.Ok, results["packed.zip"]);
 			Assert.Equal(3, Grid(form, "dgvAuthors").Rows.Count);
@@ -100,13 +109,17 @@ public abstract partial class ProgramJobs
 			// Stop is pressed before the worker thread has got far, as a click right after start.
 			var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
 			typeof(MainForm).GetMethod("toolStripButtonStartImport_Click", flags).Invoke(form, [form, EventArgs.Empty]);
+			var clearList = form.Get<ToolStripMenuItem>("clearListToolStripMenuItem");
+			clearList.PerformClick();
 			typeof(MainForm).GetMethod("ToolStripButtonStopImport_Click", flags).Invoke(form, [form, EventArgs.Empty]);
 			WaitFor(() => form.Get<ToolStripButton>("toolStripButtonStartImport").Enabled);
+			Assert.Equal(50, table.Rows.Count);
+			Assert.True(clearList.Enabled);
 			Assert.Contains(table.Rows.Cast<DataRow>(), r => r["result"] is DBNull);
 		});
 		Assert.Empty(Directory.GetFiles(inbox).Where(f => !Path.GetFileName(f).StartsWith("stop")));
 		Assert.Equal(["good.fb2", "packed.zip"], Directory.GetFiles(props.SourceFilesPath).Select(Path.GetFileName).OrderBy(f => f));
-		Assert.Equal(["again.duplicate.fb2", "broken.bad.fb2", "broken.fb2.err.txt", "notazip.zip", "notazip.zip.err.txt"],
+		Assert.Equal(["again.duplicate.fb2", "broken.bad.fb2", "broken.fb2.err.txt", "locked.bug.fb2", "notazip.zip", "notazip.zip.err.txt"],
 			Directory.GetFiles(props.BadFilesPath).Select(Path.GetFileName).Where(f => !f.StartsWith("stop")).OrderBy(f => f, StringComparer.Ordinal));
 	}
 
@@ -125,6 +138,17 @@ public abstract partial class ProgramJobs
 				list.SelectedIndex = list.Items.Cast<DataRowView>().ToList().FindIndex(r => (int)r["id"] == target);
 				f.Get<Button>("OkButton").PerformClick();
 			});
+			// OK with no author left in the list keeps the dialog open.
+			var afterOk = DialogResult.None;
+			Dialogs.Answer(Dialogs.Fill<CombineAuthorForm>(f =>
+			{
+				f.Get<TextBox>("SearchTextBox").Text = "нет такого автора";
+				f.Get<Button>("OkButton").PerformClick();
+				afterOk = f.DialogResult;
+			}, DialogResult.Cancel));
+			form.Fire("CombineAuthorToolStripMenuItem_Click");
+			Assert.Equal(DialogResult.None, afterOk);
+			Assert.Equal(3, Grid(form, "dgvAuthors").Rows.Count);
 			Dialogs.Answer(pick);
 			form.Fire("CombineAuthorToolStripMenuItem_Click");
 			Assert.Equal(2, Grid(form, "dgvAuthors").Rows.Count);
@@ -296,6 +320,9 @@ public abstract partial class ProgramJobs
 			source.Get<TextBox>("searchTextBox").Text = "Рассвет";
 			source.Fire("searchButton_Click");
 			Assert.Equal("Рассвет", source.Get<RichTextBox>("richTextBox1").SelectedText);
+			source.Get<TextBox>("searchTextBox").Text = "Звездина";
+			source.Fire("searchButton_Click");
+			Assert.Equal("Звездина", source.Get<RichTextBox>("richTextBox1").SelectedText);
 			source.Close();
 
 			books.Select(Ids(books));

@@ -250,7 +250,9 @@ public abstract partial class ProgramJobs(string driver)
 	[Fact]
 	public void TheBookPaneShowsTheBookAndFollowsItsLinks()
 	{
-		var props = Library("book_utf8.fb2", "book_sequence.fb2");
+		string twoCovers = Path.Combine(Support.NewFolder(), "book_utf8.fb2");
+		File.WriteAllText(twoCovers, File.ReadAllText(Path.Combine(Support.DataDir, "book_utf8.fb2")).Replace("<image l:href=\"#cover.jpg\"/>", "<image l:href=\"#cover.jpg\"/><image l:href=\"#pic.png\"/>"));
+		var props = Library(twoCovers, "book_sequence.fb2");
 		Ui.Run(() =>
 		{
 			var form = Ui.Start(props);
@@ -267,6 +269,15 @@ public abstract partial class ProgramJobs(string driver)
 			Assert.Equal("Звездина А. С.", authorsLabel.Text);
 			Assert.NotNull(pane.Get<PictureBox>("coverPictureBox").Image);
 			Assert.Contains("далёкой", pane.Get<RichTextBox>("richTextBoxAnnotation").Text);
+			// The second cover, then no book: the cover buttons go with it.
+			pane.Fire("nextCoverButton_Click");
+			Assert.Equal(1, pane.Get<PictureBox>("coverPictureBox").Image.Width);
+			Assert.True(pane.Get<Button>("previousCoverButton").Visible);
+			Assert.False(pane.Get<Button>("nextCoverButton").Visible);
+			pane.UpdateBookPane(null);
+			Assert.False(pane.Get<Button>("previousCoverButton").Visible);
+			Assert.Equal("", pane.Get<Label>("annotationLabel").Text);
+			form.Fire("booksDataGridView_Click");
 
 			var genresLabel = pane.Get<LinkLabel>("genresLabel");
 			pane.Call("genresLabel_LinkClicked", genresLabel, new LinkLabelLinkClickedEventArgs(genresLabel.Links[0]));
@@ -367,12 +378,35 @@ public abstract partial class ProgramJobs(string driver)
 					f.cbUserRights.SelectedValue = UserRights.Read | UserRights.Write;
 				}));
 				settings.Fire("editUserButton_Click");
+				// An edit with the password box left empty keeps the password.
+				Dialogs.Answer(Dialogs.Fill<UserEditForm>(f => { }));
+				settings.Fire("editUserButton_Click");
 			}));
 			form.Fire("settingsToolStripMenuItem_Click");
 			var reader = form.DB.tbUsers.Select("username='reader'").Single();
 			Assert.Equal((int)(UserRights.Read | UserRights.Write), Convert.ToInt32(reader["rights"]));
 			Assert.Null(form.DB.GetUserSession("reader", Encryptor.GetHash("secret")));
 			Assert.NotNull(form.DB.GetUserSession("reader", Encryptor.GetHash("changed")));
+
+			// Logged in as the reader, Edit follows the reader's own row only.
+			void LogIn(string user, string password)
+			{
+				form.config.dBConnections[0].SavedUsername = user;
+				form.config.dBConnections[0].SavedPassword = Encryptor.GetHash(password);
+				form.Call("ConnectionMenuItem_Click", form.Get<ToolStripMenuItem>("connectionsToolStripMenuItem").DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == props.Name), EventArgs.Empty);
+			}
+			LogIn("reader", "changed");
+			Dialogs.Answer(Dialogs.Fill<SettingsForm>(settings =>
+			{
+				var list = settings.Get<ListBox>("usersListBox");
+				var rows = list.Items.Cast<DataRowView>().ToList();
+				list.SelectedIndex = rows.FindIndex(r => (string)r["username"] == "reader");
+				Assert.True(settings.Get<Button>("editUserButton").Enabled);
+				list.SelectedIndex = rows.FindIndex(r => (string)r["username"] == "admin");
+				Assert.False(settings.Get<Button>("editUserButton").Enabled);
+			}));
+			form.Fire("settingsToolStripMenuItem_Click");
+			LogIn("admin", "admin");
 
 			Dialogs.Answer(Dialogs.Fill<SettingsForm>(settings =>
 			{

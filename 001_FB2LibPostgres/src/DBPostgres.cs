@@ -189,12 +189,13 @@ public partial class DBPostgres : IDBPlugin
         {
             insertConn.Open();
         }
-        catch(Exception)
+        catch(Exception ex)
         {
+            throw new ConnectionErrorException(ex);
         }
 
         _props = DBProps;
-        // Set even if the open above did not succeed, so later insert calls still pick insertConn.
+        // Set only once the open above has succeeded, so later insert calls pick an open insertConn.
         _inserting = true;
     }
 
@@ -560,8 +561,8 @@ public partial class DBPostgres : IDBPlugin
 			 FROM book_titleinfo_genre
 			 join genres on book_titleinfo_genre.genre_id = genres.id
 		     LEFT JOIN
-			      genre_names ON genre_names.genre_id = genres.id
-			WHERE book_titleinfo_genre.book_id = book.id and genre_names.lang = '{currentLang}'
+			      genre_names ON genre_names.genre_id = genres.id and genre_names.lang = '{currentLang}'
+			WHERE book_titleinfo_genre.book_id = book.id
 	   )
 	   AS genres,
 	   book.size AS Size,
@@ -701,7 +702,7 @@ WHERE book.id = {bookId};";
 
     #region User Session operations
     /// <summary>
-    /// A null token matches no row, since "token = NULL" is never true in SQL.
+    /// A null token is sent as NULL and matches no row, since "token = NULL" is never true in SQL.
     /// </summary>
     public void RemoveUserSessionData(Guid? token)
     {
@@ -711,7 +712,7 @@ WHERE book.id = {bookId};";
             CommandText = "delete from user_sessions where token = @token;"
         };
 
-        command.Parameters.Add("@token", NpgsqlDbType.Uuid).Value = token;
+        command.Parameters.Add("@token", NpgsqlDbType.Uuid).Value = (object)token ?? DBNull.Value;
         command.ExecuteNonQuery();
     }
     #endregion

@@ -885,8 +885,7 @@ SELECT url
     }
     
     /// <summary>
-    /// Returns ids of books where the author is a title author; a book can repeat when it also has
-    /// several source authors.
+    /// Returns ids of books where the author is a title author, each once.
     /// </summary>
     public List<int> GetAuthorBooksIds(int authorId)
     {
@@ -895,7 +894,7 @@ SELECT url
         {
             command.CommandText =
                 @"
-SELECT book.id AS bookId
+SELECT DISTINCT book.id AS bookId
   FROM book
 	   LEFT JOIN
 	   book_titleinfo_author ON book.id = book_titleinfo_author.book_id
@@ -1313,7 +1312,7 @@ WITH cte AS (
     SELECT id,
            ROW_NUMBER() OVER (PARTITION BY hash ORDER BY id) AS rn
     FROM book
-    WHERE id = ANY(@booksIds)
+    WHERE id = ANY(@booksIds) AND hash IS NOT NULL
 )
 select array_agg(id)
 FROM book

@@ -157,14 +157,14 @@ where id = @id;";
         command.CommandText = "update book set hash = @hash where id = @bookId;";
 
         command.Parameters.Add("@bookId", NpgsqlDbType.Integer).Value = bookId;
-        command.Parameters.Add("@hash", NpgsqlDbType.Bytea).Value = newHash;
+        command.Parameters.Add("@hash", NpgsqlDbType.Bytea).Value = (object)newHash ?? DBNull.Value;
 
         command.ExecuteNonQuery();
     }
 
     /// <summary>
-    /// Keeps the lowest id of each hash group and deletes the rest across the whole table; returns
-    /// the number deleted.
+    /// Keeps the lowest id of each hash group and deletes the rest across the whole table; books
+    /// with no hash are no group. Returns the number deleted.
     /// </summary>
     public int DeleteDuplicatesByHash()
     {
@@ -178,6 +178,7 @@ WITH cte AS (
     SELECT id,
            ROW_NUMBER() OVER (PARTITION BY hash ORDER BY id) AS rn
     FROM book
+    WHERE hash IS NOT NULL
 )
 delete
 FROM book
@@ -206,7 +207,7 @@ WITH cte AS (
     SELECT id,
            ROW_NUMBER() OVER (PARTITION BY hash ORDER BY id) AS rn
     FROM book
-    WHERE id = ANY(@booksIds)
+    WHERE id = ANY(@booksIds) AND hash IS NOT NULL
 )
 delete
 FROM book

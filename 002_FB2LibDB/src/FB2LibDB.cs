@@ -163,11 +163,9 @@ namespace FB2LibDB
 
         public void TestConnection(DBConnectionProperties props)
         {
-            // ??= keeps an already chosen plugin, so after a connection the test goes to that
-            // plugin whatever props.DriverName says. An unknown driver name throws
-            // KeyNotFoundException.
-            _CurrentPlugin ??= _DBPlugins[props.DriverName];
-            _CurrentPlugin.TestConnection(props);
+            // The test goes to the plugin of props.DriverName, and a plugin already chosen for a
+            // connection stays. An unknown driver name throws KeyNotFoundException.
+            _DBPlugins[props.DriverName].TestConnection(props);
         }
 
         public List<DBDriverProperties> GetPlugins()
@@ -904,8 +902,9 @@ namespace FB2LibDB
         {
             GC.SuppressFinalize(this);
             // Disconnect also saves settings, so disposing a connected instance writes settings
-            // first.
+            // first. An insert left open by an error is ended too.
             if (_connected) Disconnect();
+            if (_inserting.Inserting) EndInsert();
             PluginData = null;
         }
 

@@ -119,8 +119,8 @@ select titleinfo_author.id as id, first_name, middle_name, last_name, nickname, 
 ORDER BY last_name;", conn);
             getBookAuthorsCommand.Parameters.Add("@book_id", DbType.Int32);
 
-            // The lang condition sits in WHERE rather than in the LEFT JOIN, so a genre that has
-            // no name in currentLang produces no row for the book.
+            // The lang condition sits in the LEFT JOIN, so a genre that has no name in currentLang
+            // still gives a row for the book, with a null name.
             getGenresCommand = new SQLiteCommand(@"
 SELECT 
     g.genre AS id,
@@ -131,9 +131,9 @@ FROM
 JOIN 
     genres g ON bg.genre_id = g.id
 LEFT JOIN 
-    genre_names gn ON g.id = gn.genre_id
+    genre_names gn ON g.id = gn.genre_id and gn.lang = @lang
 WHERE 
-    bg.book_id = @book_id and gn.lang = @lang;", conn);
+    bg.book_id = @book_id;", conn);
             getGenresCommand.Parameters.Add("@book_id", DbType.Int32);
             // The language is bound once at initialisation, not per call.
             getGenresCommand.Parameters.Add("@lang", DbType.String).Value = currentLang;
@@ -233,7 +233,7 @@ SELECT titleinfo_author.id
             {
                 conn.Open();
             }
-            catch (SQLiteException) { }
+            catch (SQLiteException ex) { throw new ConnectionErrorException(ex); }
             // WAL journal mode lets readers on conn keep working while insertConn writes.
             // read_uncommitted applies to the shared cache, so uncommitted import rows can be
             // visible to readers on conn.
@@ -348,7 +348,7 @@ SELECT titleinfo_author.id
             {
                 insertConn.Open();
             }
-            catch (Exception) { }
+            catch (Exception ex) { throw new ConnectionErrorException(ex); }
             _inserting = true;
         }
 
@@ -382,7 +382,7 @@ SELECT titleinfo_author.id
             {
                 insertTransaction = insertConn.BeginTransaction();
             }
-            catch (Exception) { }
+            catch (Exception ex) { throw new ConnectionErrorException(ex); }
             _transacting = true;
         }
 
@@ -2047,8 +2047,8 @@ SELECT documentinfo_publisher.id AS id,
 
                 using (SQLiteCommand srctitleinfoGenresSelectCommand = new SQLiteCommand(conn))
                 {
-                    // The same WHERE-level lang filter applies here, so source genres without a
-                    // name in currentLang are not returned.
+                    // The same lang condition in the LEFT JOIN applies here, so source genres
+                    // without a name in currentLang come with a null name.
                     srctitleinfoGenresSelectCommand.CommandText = @"
 SELECT 
     g.genre AS id,
@@ -2059,9 +2059,9 @@ FROM
 JOIN 
     genres g ON bg.genre_id = g.id
 LEFT JOIN 
-    genre_names gn ON g.id = gn.genre_id
+    genre_names gn ON g.id = gn.genre_id and gn.lang = @lang
 WHERE 
-    bg.book_id = @book_id and gn.lang = @lang;";
+    bg.book_id = @book_id;";
                     srctitleinfoGenresSelectCommand.CommandType = CommandType.Text;
                     srctitleinfoGenresSelectCommand.Parameters.Add("@book_id", DbType.Int32).Value = bookId;
                     srctitleinfoGenresSelectCommand.Parameters.Add("@lang", DbType.String).Value = currentLang;
@@ -2509,12 +2509,13 @@ SELECT book.id AS bookId
 
         /// <summary>
         /// Numbers the given books within each hash by id; every one after the first is a duplicate.
+        /// Books with no hash are left out.
         /// </summary>
         const string DuplicatesByHashCte = @"
 WITH cte AS (
 	SELECT id, ROW_NUMBER() OVER (PARTITION BY hash ORDER BY id) AS rn
 	FROM book
-	WHERE id IN (SELECT value FROM json_each(@booksIds))
+	WHERE id IN (SELECT value FROM json_each(@booksIds)) AND hash IS NOT NULL
 )
 ";
 
@@ -2886,7 +2887,7 @@ GROUP BY
             command.Parameters.Add("@titleinfo_src_lang", DbType.String).Value = book.TitleInfo.SrcLanguage;
 
             command.Parameters.Add("@srctitleinfo_book_title", DbType.String).Value = book.SourceTitleInfo.BookTitle;
-            command.Parameters.Add("@srctitleinfo_annotation", DbType.String).Value = book.SourceTitleInfo.Annotation;
+            command.Parameters.Add("@srctitleinfo_annotation", DbType.String).Value = book.SourceTitleInfo.Annotation?.ToXML();
             command.Parameters.Add("@srctitleinfo_keywords", DbType.String).Value = book.SourceTitleInfo.Keywords;
             command.Parameters.Add("@srctitleinfo_date", DbType.String).Value = book.SourceTitleInfo.BookDate?.Text;
             command.Parameters.Add("@srctitleinfo_date_value", DbType.Date).Value = book.SourceTitleInfo.BookDate?.DateValue != DateTime.MinValue && book.SourceTitleInfo.BookDate?.DateValue != null ? book.SourceTitleInfo.BookDate?.DateValue : null;
@@ -2898,7 +2899,7 @@ GROUP BY
             command.Parameters.Add("@documentinfo_date_value", DbType.Date).Value = book.DocumentInfo.DocumentDate?.DateValue != DateTime.MinValue && book.DocumentInfo.DocumentDate?.DateValue != null ? book.DocumentInfo.DocumentDate?.DateValue : null;
             command.Parameters.Add("@documentinfo_src_ocr", DbType.String).Value = book.DocumentInfo.SourceOCR;
             command.Parameters.Add("@documentinfo_id", DbType.String).Value = book.DocumentInfo.ID;
-            command.Parameters.Add("@documentinfo_version", DbType.Double).Value = (float)book.DocumentInfo.DocumentVersion;
+            command.Parameters.Add("@documentinfo_version", DbType.Double).Value = book.DocumentInfo.DocumentVersion;
             command.Parameters.Add("@documentinfo_history", DbType.String).Value = book.DocumentInfo.History?.ToXML();
 
             command.Parameters.Add("@publishinfo_book_name", DbType.String).Value = book.PublishInfo?.BookTitle;
@@ -2916,9 +2917,9 @@ GROUP BY
         {
             using var command = new SQLiteCommand();
             command.CommandType = CommandType.Text;
-            command.Connection = conn;
+            command.Connection = _inserting ? insertConn : conn;
             command.CommandText = $@"update book set body=@body where id = @bookId";
-            command.Transaction = insertTransaction;
+            command.Transaction = _transacting ? insertTransaction : null;
             command.Parameters.Add("@body", DbType.Binary).Value = bookBody;
             command.Parameters.Add("@bookId", DbType.Int32).Value = bookId;
             command.ExecuteNonQuery();

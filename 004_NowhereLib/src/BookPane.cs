@@ -34,7 +34,7 @@ public partial class BookPane : UserControl
 
     /// <summary>
     /// Refills every part of the pane from description. Null clears the text, annotation and
-    /// picture.
+    /// picture, and hides the cover buttons.
     /// </summary>
     public void UpdateBookPane(FB2Lib.FB2File description)
     {
@@ -133,13 +133,13 @@ public partial class BookPane : UserControl
                 annotationLabel.Text = _description.TitleInfo.Annotation.ToXML().ToString();
 
                 var rtfConverter = _description.TitleInfo.Annotation.ToRTF();
-                // Setting Rtf throws on text the RichTextBox cannot parse. That failure is ignored
-                // rather than stopping the rest of the update.
+                // Setting Rtf throws on text the RichTextBox cannot parse. Then the box is
+                // emptied rather than stopping the rest of the update.
                 try
                 {
                     richTextBoxAnnotation.Rtf = rtfConverter;
                 }
-                catch { }
+                catch { richTextBoxAnnotation.Rtf = ""; }
             }
             else
             {
@@ -157,7 +157,10 @@ public partial class BookPane : UserControl
             genresLabel.Links.Clear();
             titleLabel.Text = "";
             richTextBoxAnnotation.Rtf = "";
+            annotationLabel.Text = "";
             coverPictureBox.Image = null;
+            previousCoverButton.Visible = false;
+            nextCoverButton.Visible = false;
         }
 
         this.ResumeLayout(true);
@@ -168,8 +171,13 @@ public partial class BookPane : UserControl
         try
         {
             using (MemoryStream ms = new MemoryStream(coverImage.BinaryData))
+            using (System.Drawing.Image image = System.Drawing.Image.FromStream(ms))
             {
-                coverPictureBox.Image = System.Drawing.Image.FromStream(ms);
+                // The picture box gets a copy that needs no open stream, and the image it showed
+                // before is freed.
+                System.Drawing.Image shown = coverPictureBox.Image;
+                coverPictureBox.Image = new System.Drawing.Bitmap(image);
+                shown?.Dispose();
 
                 // An image whose content type is invalid is still shown if it decodes, but on a
                 // coral background to mark it.

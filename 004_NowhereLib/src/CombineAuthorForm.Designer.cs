@@ -48,7 +48,7 @@ partial class CombineAuthorForm
         // OkButton
         // 
         resources.ApplyResources(this.OkButton, "OkButton");
-        this.OkButton.DialogResult = System.Windows.Forms.DialogResult.OK;
+        this.OkButton.DialogResult = System.Windows.Forms.DialogResult.None;
         this.OkButton.Name = "OkButton";
         this.OkButton.UseVisualStyleBackColor = true;
         this.OkButton.Click += new System.EventHandler(this.OkButton_Click);

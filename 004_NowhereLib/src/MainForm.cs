@@ -680,6 +680,7 @@ namespace NowhereLib
             {
                 if (dgvAuthors.SelectedRows.Count > 0)
                     DB.DataBaseSettings.LastSelectedAuthor = dgvAuthors.SelectedRows[0].Cells[0].Value.ToString();
+                DB.RemoveUserSession(_token);
                 DB.Disconnect();
             }
             ConnectToDB(props);
@@ -802,6 +803,7 @@ namespace NowhereLib
                 if (selectedButton != null)
                 {
                     selectedButton.BackColor = oldColor;
+                    selectedButton = null;
                 }
                 GoToAuthor(e.AuthorId);
             }
@@ -982,6 +984,8 @@ namespace NowhereLib
             EnableProgressBar(GlobalStrings.ImportingBooks, 0, 100);
             toolStripButtonStartImport.Enabled = false;
             toolStripButtonStopImport.Enabled = true;
+            // The list keeps its rows while the import reports into them.
+            clearListToolStripMenuItem.Enabled = false;
             _backgroundWorker = new BackgroundWorker()
             {
                 WorkerReportsProgress = true,
@@ -1046,7 +1050,8 @@ namespace NowhereLib
                     }
                     catch (Exception ex)
                     {
-                        bookStream.Close();
+                        // bookStream is null when the file could not be opened.
+                        bookStream?.Close();
                         // Duplicates are told apart from other failures only by this exact
                         // exception message. Any other text sends the file to the ".bug" name.
                         if (ex.Message == "Duplicate book.")
@@ -1119,7 +1124,12 @@ namespace NowhereLib
         {
             toolStripButtonStartImport.Enabled = true;
             toolStripButtonStopImport.Enabled = false;
+            clearListToolStripMenuItem.Enabled = true;
             DisableProgressBar();
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message, GlobalStrings.ImportingBooks, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
             ReloadAuthorsButton_Click(sender, e);
         }
         private void ImportProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -1593,7 +1603,7 @@ namespace NowhereLib
         }
         private void DeleteBook(DataGridView dgv)
         {
-            DialogResult confirmResult = MessageBox.Show(dgv.RowCount > 1 ? GlobalStrings.DeleteBooks : GlobalStrings.DeleteBook, GlobalStrings.BookDeletion, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+            DialogResult confirmResult = MessageBox.Show(dgv.SelectedRows.Count > 1 ? GlobalStrings.DeleteBooks : GlobalStrings.DeleteBook, GlobalStrings.BookDeletion, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
             if (confirmResult == DialogResult.OK)
             {
                 int firstRow = dgv.FirstDisplayedScrollingRowIndex;
@@ -1720,7 +1730,12 @@ namespace NowhereLib
                     }
                     DisableProgressBar();
                     EnableControls(true);
-                    dgvAuthors.FirstDisplayedScrollingRowIndex = firstRow;
+                    if (dgvAuthors.Rows.Count > 0)
+                    {
+                        // As after deleting books, an old first row past the end gives the last.
+                        if (firstRow >= dgvAuthors.Rows.Count) firstRow = dgvAuthors.Rows.Count - 1;
+                        dgvAuthors.FirstDisplayedScrollingRowIndex = firstRow;
+                    }
                     dgvAuthors.Focus();
                 }
             }
@@ -1980,6 +1995,10 @@ namespace NowhereLib
             {
                 // Marked authors also get a green selection color.
                 dgvAuthors.Rows[e.RowIndex].DefaultCellStyle.SelectionBackColor = Color.Green;
+            }
+            else
+            {
+                dgvAuthors.Rows[e.RowIndex].DefaultCellStyle.SelectionBackColor = Color.Empty;
             }
         }
 

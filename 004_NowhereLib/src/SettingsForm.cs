@@ -77,7 +77,7 @@ namespace NowhereLib
             }
             else if (!string.IsNullOrEmpty(_props.BadFilesPath))
             {
-                folderDlg.SelectedPath = Directory.GetParent(_props.BadFilesPath).ToString();
+                folderDlg.SelectedPath = Directory.GetParent(_props.BadFilesPath)?.ToString();
             }
             if (folderDlg.ShowDialog() == DialogResult.OK)
             {
@@ -95,7 +95,7 @@ namespace NowhereLib
             }
             else if (!string.IsNullOrEmpty(_props.SourceFilesPath))
             {
-                folderDlg.SelectedPath = Directory.GetParent(_props.SourceFilesPath).ToString();
+                folderDlg.SelectedPath = Directory.GetParent(_props.SourceFilesPath)?.ToString();
             }
             if (folderDlg.ShowDialog() == DialogResult.OK)
             {
@@ -112,7 +112,7 @@ namespace NowhereLib
             }
             else if (!string.IsNullOrEmpty(_props.LastSavePath))
             {
-                folderDlg.SelectedPath = Directory.GetParent(_props.LastSavePath).ToString();
+                folderDlg.SelectedPath = Directory.GetParent(_props.LastSavePath)?.ToString();
             }
 
             if (folderDlg.ShowDialog() == DialogResult.OK)
@@ -146,16 +146,13 @@ namespace NowhereLib
             {
                 return;
             }
-            if (userRow["username"].ToString() == _DB.CurrentUser.Username ||
-                    _DB.CurrentUser.Rights.HasFlag(UserRights.Admin))
-            {
-                editUserButton.Enabled = true;
-            }
+            editUserButton.Enabled = userRow["username"].ToString() == _DB.CurrentUser.Username ||
+                    _DB.CurrentUser.Rights.HasFlag(UserRights.Admin);
         }
 
         private void addUserButton_Click(object sender, EventArgs e)
         {
-            var userEdit = new UserEditForm();
+            using var userEdit = new UserEditForm();
             if (userEdit.ShowDialog() == DialogResult.OK)
             {
                 UserRights rights;
@@ -172,9 +169,9 @@ namespace NowhereLib
         private void editUserButton_Click(object sender, EventArgs e)
         {
             var userRow = (DataRowView)usersBS.Current;
-            // The dialog opens with an empty password. Whatever is typed is hashed and sent with
-            // every update.
-            var userEdit = new UserEditForm(userRow["username"].ToString(), "", (UserRights)userRow["rights"]);
+            // The dialog opens with an empty password. Whatever is typed is hashed and sent; an
+            // empty box sends the stored hash, so the password stays.
+            using var userEdit = new UserEditForm(userRow["username"].ToString(), "", (UserRights)userRow["rights"]);
             if (userEdit.ShowDialog() == DialogResult.OK)
             {
                 UserRights rights;
@@ -183,7 +180,7 @@ namespace NowhereLib
                 // The row is addressed by its "id", so renaming a user still updates the same
                 // record.
                 _DB.UpdateUser(_token, (int)userRow["id"], userEdit.userNameTextBox.Text,
-                    system.Encryptor.GetHash(userEdit.passwordTextBox.Text), (short)rights);
+                    userEdit.passwordTextBox.Text == "" ? userRow["passwordHash"].ToString() : system.Encryptor.GetHash(userEdit.passwordTextBox.Text), (short)rights);
                 usersBS.ResumeBinding();
             }
         }

@@ -28,12 +28,15 @@ namespace NowhereLib
                 return;
             }
 
-            // The search is case-sensitive and starts at searchPoint, not at the caret.
+            // The search is case-sensitive and starts at searchPoint, not at the caret. With no
+            // match after searchPoint it starts again from the top.
             int pos = richTextBox1.Find(searchString, searchPoint, RichTextBoxFinds.MatchCase);
+            if (pos == -1) pos = richTextBox1.Find(searchString, 0, RichTextBoxFinds.MatchCase);
             if (pos != -1)
             { 
                 // The next search resumes after this match. For example, "ab" found at 10 moves
-                // searchPoint to 12. On no match, searchPoint and the selection stay unchanged.
+                // searchPoint to 12. With no match at all, searchPoint and the selection stay
+                // unchanged.
                 searchPoint = pos + searchString.Length;
                 richTextBox1.Select(pos, searchString.Length);
                 richTextBox1.ScrollToCaret();

@@ -55,15 +55,15 @@ namespace FB2LibDB.Cache
 		public void UpdateAuthor(AuthorType author)
 		{
 			//Обновляем кэш и обновляем автора во внешней бд
-			_authorsCache.Remove(author.Id);
 			_DB._CurrentPlugin.UpdateAuthor(author);
+			_authorsCache.Remove(author.Id);
 		}
 
 		public void DeleteAuthor(int authorId)
 		{
 			// удаляем автора из кэша и удаляем во внешней бд
-			_authorsCache.Remove(authorId);
 			_DB._CurrentPlugin.DeleteAuthor(authorId);
+			_authorsCache.Remove(authorId);
 		}
 
 		/// <summary>

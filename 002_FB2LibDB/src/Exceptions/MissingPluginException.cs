@@ -7,5 +7,5 @@ public class MissingPluginException : Exception
 	/// A space separates the resource text from the plugin name.
 	/// </summary>
 	public MissingPluginException(string pluginName) : base(ExceptionMessages.MissingPlugin + " " + pluginName) { }
-	public MissingPluginException(string pluginName, Exception inner) : base(ExceptionMessages.MissingPlugin, inner) { }
+	public MissingPluginException(string pluginName, Exception inner) : base(ExceptionMessages.MissingPlugin + " " + pluginName, inner) { }
 }
