@@ -79,8 +79,7 @@ public abstract partial class ProgramJobs
 			table.ColumnChanged += (s, e) => changedElsewhere += Thread.CurrentThread == ui ? 0 : 1;
 			form.DB.tbAuthors.RowChanged += (s, e) => changedElsewhere += Thread.CurrentThread == ui ? 0 : 1;
 			form.Call("AddFileList", new object[] { Directory.GetFiles(inbox).OrderBy(f => f).ToArray() });
-			// A file held open elsewhere cannot be read; it goes to the bad files and the rest
-			// go on.
+			// A file held open elsewhere cannot be read; it stays where it is and the rest go on.
 			Dialogs.Answer(Dialogs.Press(DialogResult.OK));
 			using (new FileStream(Path.Combine(inbox, "locked.fb2"), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
 			{
@@ -117,9 +116,9 @@ public abstract partial class ProgramJobs
 			Assert.True(clearList.Enabled);
 			Assert.Contains(table.Rows.Cast<DataRow>(), r => r["result"] is DBNull);
 		});
-		Assert.Empty(Directory.GetFiles(inbox).Where(f => !Path.GetFileName(f).StartsWith("stop")));
+		Assert.Equal(["locked.fb2"], Directory.GetFiles(inbox).Select(Path.GetFileName).Where(f => !f.StartsWith("stop")));
 		Assert.Equal(["good.fb2", "packed.zip"], Directory.GetFiles(props.SourceFilesPath).Select(Path.GetFileName).OrderBy(f => f));
-		Assert.Equal(["again.duplicate.fb2", "broken.bad.fb2", "broken.fb2.err.txt", "locked.bug.fb2", "notazip.zip", "notazip.zip.err.txt"],
+		Assert.Equal(["again.duplicate.fb2", "broken.bad.fb2", "broken.fb2.err.txt", "notazip.zip", "notazip.zip.err.txt"],
 			Directory.GetFiles(props.BadFilesPath).Select(Path.GetFileName).Where(f => !f.StartsWith("stop")).OrderBy(f => f, StringComparer.Ordinal));
 	}
 

@@ -379,7 +379,11 @@ public abstract partial class ProgramJobs(string driver)
 				}));
 				settings.Fire("editUserButton_Click");
 				// An edit with the password box left empty keeps the password.
-				Dialogs.Answer(Dialogs.Fill<UserEditForm>(f => { }));
+				Dialogs.Answer(Dialogs.Fill<UserEditForm>(f =>
+				{
+					f.OkButton.PerformClick();
+					Assert.Equal(DialogResult.OK, f.DialogResult);
+				}));
 				settings.Fire("editUserButton_Click");
 			}));
 			form.Fire("settingsToolStripMenuItem_Click");

@@ -1048,10 +1048,15 @@ namespace NowhereLib
                             row["result"] = ImportResult.ValidationError;
                         }
                     }
+                    catch (Exception) when (bookStream == null)
+                    {
+                        // The file could not be opened, so it cannot be moved either: it stays
+                        // where it is.
+                        row["result"] = ImportResult.Bug;
+                    }
                     catch (Exception ex)
                     {
-                        // bookStream is null when the file could not be opened.
-                        bookStream?.Close();
+                        bookStream.Close();
                         // Duplicates are told apart from other failures only by this exact
                         // exception message. Any other text sends the file to the ".bug" name.
                         if (ex.Message == "Duplicate book.")

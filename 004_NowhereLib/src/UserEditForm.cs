@@ -19,6 +19,11 @@ public partial class UserEditForm : Form
         public string Caption { get; set; }
     }
 
+    /// <summary>
+    /// A new user must be given a password; for an existing user an empty box keeps the stored one.
+    /// </summary>
+    private readonly bool newUser = true;
+
     private static readonly RightsItem[] rightsItems =
     {
         new RightsItem { Value = UserRights.Read, Caption = "Чтение" },
@@ -46,11 +51,12 @@ public partial class UserEditForm : Form
         passwordTextBox.Text = password;
         cbUserRights.SelectedIndex = rights.HasFlag(UserRights.Admin) ? 2 : rights.HasFlag(UserRights.Write) ? 1 : 0;
         Text = "Пользователь " + userName;
+        newUser = false;
     }
 
     /// <summary>
-    /// The user name and the password must not be empty: SettingsForm stores the hash of whatever
-    /// is typed, so an empty password box would replace the password with an empty one.
+    /// The user name must not be empty, nor a new user's password: SettingsForm stores the hash of
+    /// whatever is typed, and only for an existing user does it keep the stored hash of an empty box.
     /// </summary>
     private void OkButton_Click(object sender, EventArgs e)
     {
@@ -59,7 +65,7 @@ public partial class UserEditForm : Form
             errorLabel.Text = "Введите имя пользователя!";
             return;
         }
-        if (string.IsNullOrEmpty(passwordTextBox.Text))
+        if (newUser && string.IsNullOrEmpty(passwordTextBox.Text))
         {
             errorLabel.Text = "Введите пароль!";
             return;
