@@ -901,10 +901,11 @@ namespace FB2LibDB
         public virtual void Dispose()
         {
             GC.SuppressFinalize(this);
-            // Disconnect also saves settings, so disposing a connected instance writes settings
-            // first. An insert left open by an error is ended too.
-            if (_connected) Disconnect();
+            // An insert left open by an error is ended while the plugin is still there.
             if (_inserting.Inserting) EndInsert();
+            // Disconnect also saves settings, so disposing a connected instance writes settings
+            // first.
+            if (_connected) Disconnect();
             PluginData = null;
         }
 
