@@ -270,9 +270,9 @@ SELECT titleinfo_author.id
             // otherwise the stream is null.
             using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("FB2LIB.SQLite.Create.sql.txt"))
             {
-                using (StreamReader stringReader = new StreamReader(stream))
+                using (StreamReader streamReader = new StreamReader(stream))
                 {
-                    createCommand = stringReader.ReadToEnd();
+                    createCommand = streamReader.ReadToEnd();
                 }
             }
             using (SQLiteConnection connection = new SQLiteConnection("Data Source = " + props.FilePath + ";Cache=Shared;Version=3"))
@@ -1313,22 +1313,22 @@ SELECT titleinfo_author.id
         /// </summary>
         public void AddBookSequence(int bookId, int sequenceId, int? sequenceNumber, string tableName)
         {
-            using (SQLiteCommand reselectCommand = new SQLiteCommand())
+            using (SQLiteCommand sequenceAddCommand = new SQLiteCommand())
             {
                 if (_inserting)
                 {
-                    reselectCommand.Connection = insertConn;
-                    reselectCommand.Transaction = insertTransaction;
+                    sequenceAddCommand.Connection = insertConn;
+                    sequenceAddCommand.Transaction = insertTransaction;
                 }
                 else
                 {
-                    reselectCommand.Connection = conn;
+                    sequenceAddCommand.Connection = conn;
                 }
-                reselectCommand.CommandText = "insert into " + tableName + " (book_id, sequence_id, sequence_number) values (@book_id, @sequence_id, @sequence_number)";
-                reselectCommand.Parameters.Add("@book_id", DbType.Int32).Value = bookId;
-                reselectCommand.Parameters.Add("@sequence_id", DbType.Int32).Value = sequenceId;
-                reselectCommand.Parameters.Add("@sequence_number", DbType.Int32).Value = sequenceNumber;
-                reselectCommand.ExecuteNonQuery();
+                sequenceAddCommand.CommandText = "insert into " + tableName + " (book_id, sequence_id, sequence_number) values (@book_id, @sequence_id, @sequence_number)";
+                sequenceAddCommand.Parameters.Add("@book_id", DbType.Int32).Value = bookId;
+                sequenceAddCommand.Parameters.Add("@sequence_id", DbType.Int32).Value = sequenceId;
+                sequenceAddCommand.Parameters.Add("@sequence_number", DbType.Int32).Value = sequenceNumber;
+                sequenceAddCommand.ExecuteNonQuery();
             }
         }
 
@@ -1859,20 +1859,20 @@ ORDER BY
 
             if (options.HasFlag(GetBookOptions.Body))
             {
-                using (SQLiteCommand coverSelectCommand = new SQLiteCommand(conn))
+                using (SQLiteCommand bodySelectCommand = new SQLiteCommand(conn))
                 {
-                    coverSelectCommand.CommandType = CommandType.Text;
-                    coverSelectCommand.CommandText = "SELECT id, body FROM book WHERE id = @book_id;";
-                    coverSelectCommand.Parameters.Add("@book_id", DbType.Int32).Value = bookId;
-                    using SQLiteDataReader coverReader = coverSelectCommand.ExecuteReader();
+                    bodySelectCommand.CommandType = CommandType.Text;
+                    bodySelectCommand.CommandText = "SELECT id, body FROM book WHERE id = @book_id;";
+                    bodySelectCommand.Parameters.Add("@book_id", DbType.Int32).Value = bookId;
+                    using SQLiteDataReader bodyReader = bodySelectCommand.ExecuteReader();
                     try
                     {
-                        while (coverReader.Read())
+                        while (bodyReader.Read())
                         {
                             // The stored body is gzip-compressed FB2 XML. It is decompressed fully
                             // into memory before parsing. Any failure, including a corrupt
                             // archive, becomes BadDataException.
-                            using (MemoryStream ms = new MemoryStream((byte[])coverReader["body"]))
+                            using (MemoryStream ms = new MemoryStream((byte[])bodyReader["body"]))
                             {
                                 using (GZipStream stream = new GZipStream(ms, CompressionMode.Decompress))
                                 {
@@ -1938,9 +1938,9 @@ SELECT custom_info.id AS id,
                     }
                 }
 
-                using SQLiteCommand documentInfoSelectCommand = new SQLiteCommand(conn);
-                documentInfoSelectCommand.CommandType = CommandType.Text;
-                documentInfoSelectCommand.CommandText = @"
+                using SQLiteCommand documentInfoAuthorsSelectCommand = new SQLiteCommand(conn);
+                documentInfoAuthorsSelectCommand.CommandType = CommandType.Text;
+                documentInfoAuthorsSelectCommand.CommandText = @"
 SELECT documentinfo_author.id AS id,
 	   first_name,
 	   middle_name,
@@ -1955,11 +1955,11 @@ SELECT documentinfo_author.id AS id,
  WHERE book_documentinfo_author.book_id = @book_id;";
 
                 {
-                    documentInfoSelectCommand.Parameters.Add("@book_id", DbType.Int32).Value = bookId;
-                    using SQLiteDataReader documentInfoReader = documentInfoSelectCommand.ExecuteReader();
-                    while (documentInfoReader.Read())
+                    documentInfoAuthorsSelectCommand.Parameters.Add("@book_id", DbType.Int32).Value = bookId;
+                    using SQLiteDataReader documentInfoAuthorsReader = documentInfoAuthorsSelectCommand.ExecuteReader();
+                    while (documentInfoAuthorsReader.Read())
                     {
-                        book.DocumentInfo.DocumentAuthors.Add(FB2LibDBUtils.ParseAuthor(documentInfoReader, false, "author"));
+                        book.DocumentInfo.DocumentAuthors.Add(FB2LibDBUtils.ParseAuthor(documentInfoAuthorsReader, false, "author"));
                     }
                 }
 
