@@ -823,9 +823,9 @@ SELECT titleinfo_author.id
                     cmd.Parameters.Add("@genre", DbType.String).Value = genre.Genre;
                     try
                     {
-                        var obj = cmd.ExecuteScalar();
-                        if (obj != null)
-                        genreId = Convert.ToInt32(obj);
+                        var newId = cmd.ExecuteScalar();
+                        if (newId != null)
+                        genreId = Convert.ToInt32(newId);
                     }
                     catch
                     {
@@ -867,11 +867,11 @@ SELECT titleinfo_author.id
                 cmd.Connection = conn;
                 cmd.CommandText = "select id from genres where genre = @genre;";
                 cmd.Parameters.Add("@genre", DbType.String).Value = genre;
-                var obj = cmd.ExecuteScalar();
+                var foundId = cmd.ExecuteScalar();
                 // ExecuteScalar returns a boxed long for INTEGER columns, so it is unboxed as long
                 // before narrowing to int.
-                if (obj != null)
-                    genreId = (int)(long)obj;
+                if (foundId != null)
+                    genreId = (int)(long)foundId;
             }
             if (genreId == 0)
             {
