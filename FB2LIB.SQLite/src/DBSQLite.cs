@@ -1784,7 +1784,6 @@ ORDER BY
                 reader.Read();
                 try
                 {
-                    var id = reader.GetInt32(0);
                     string author = reader.GetString(1);
                     int bookcount = reader.GetInt32(2);
                     tbAuthorsRow["id"] = authorId;
@@ -2156,9 +2155,7 @@ SELECT url
                     if (reader["srctitleinfo_annotation"].GetType() != typeof(DBNull))
                     {
                         book.SourceTitleInfo.Annotation = new AnnotationItem();
-                        string test = reader["srctitleinfo_annotation"] as string;
-
-                        book.SourceTitleInfo.Annotation.Load(XElement.Parse(test));
+                        book.SourceTitleInfo.Annotation.Load(XElement.Parse(reader["srctitleinfo_annotation"] as string));
                     }
                     if (reader["srctitleinfo_keywords"].GetType() != typeof(DBNull))
                     {
@@ -2196,15 +2193,13 @@ SELECT url
                     {
                         // Convert.ToSingle accepts both REAL and INTEGER storage, either of which
                         // can be returned for this column.
-                        float? version = Convert.ToSingle(reader["documentinfo_version"]);
-                        book.DocumentInfo.DocumentVersion = version;
+                        book.DocumentInfo.DocumentVersion = Convert.ToSingle(reader["documentinfo_version"]);
                     }
 
                     if (reader["documentinfo_history"].GetType() != typeof(DBNull))
                     {
                         book.DocumentInfo.History = new AnnotationType() { ElementName = ItemDocumentInfo.GetHistoryElementName() };
-                        string test = reader["documentinfo_history"] as string;
-                        book.DocumentInfo.History.Load(XElement.Parse(test));
+                        book.DocumentInfo.History.Load(XElement.Parse(reader["documentinfo_history"] as string));
                     }
 
                     // PublishInfo is created only when at least one publish column is set, so
