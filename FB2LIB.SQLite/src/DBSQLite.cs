@@ -1072,7 +1072,7 @@ SELECT titleinfo_author.id
                 // XElement.Parse, so it must stay a single well-formed element.
                 command.Parameters.AddWithValue("@titleinfo_annotation", book.TitleInfo.Annotation != null ? book.TitleInfo.Annotation.ToXML().ToString() : DBNull.Value);
                 command.Parameters.AddWithValue("@titleinfo_date", !string.IsNullOrEmpty(book.TitleInfo.BookDate?.Text) ? book.TitleInfo.BookDate.Text : DBNull.Value);
-                command.Parameters.AddWithValue("@titleinfo_date_value", book.TitleInfo.BookDate?.DateValue != DateTime.MinValue && book.TitleInfo.BookDate?.DateValue != null ? ((DateItem)book.TitleInfo.BookDate).DateValue : DBNull.Value);
+                command.Parameters.AddWithValue("@titleinfo_date_value", book.TitleInfo.BookDate?.DateValue != DateTime.MinValue && book.TitleInfo.BookDate?.DateValue != null ? book.TitleInfo.BookDate.DateValue : DBNull.Value);
                 command.Parameters.AddWithValue("@titleinfo_lang", book.TitleInfo.Language != null ? book.TitleInfo.Language : DBNull.Value);
                 command.Parameters.AddWithValue("@titleinfo_src_lang", book.TitleInfo.SrcLanguage != null && book.TitleInfo.SrcLanguage != "" ? book.TitleInfo.SrcLanguage : DBNull.Value);
 
@@ -1080,13 +1080,13 @@ SELECT titleinfo_author.id
                 command.Parameters.AddWithValue("@srctitleinfo_annotation", book.SourceTitleInfo.Annotation != null ? book.SourceTitleInfo.Annotation.ToXML().ToString() : DBNull.Value);
                 command.Parameters.AddWithValue("@srctitleinfo_keywords", !string.IsNullOrEmpty(book.SourceTitleInfo.Keywords?.Text) ? book.SourceTitleInfo.Keywords.Text : DBNull.Value);
                 command.Parameters.AddWithValue("@srctitleinfo_date", !string.IsNullOrEmpty(book.SourceTitleInfo.BookDate?.Text) ? book.SourceTitleInfo.BookDate.Text : DBNull.Value);
-                command.Parameters.AddWithValue("@srctitleinfo_date_value", book.SourceTitleInfo.BookDate?.DateValue != DateTime.MinValue && book.SourceTitleInfo.BookDate?.DateValue != null ? ((DateItem)book.SourceTitleInfo.BookDate).DateValue : DBNull.Value);
+                command.Parameters.AddWithValue("@srctitleinfo_date_value", book.SourceTitleInfo.BookDate?.DateValue != DateTime.MinValue && book.SourceTitleInfo.BookDate?.DateValue != null ? book.SourceTitleInfo.BookDate.DateValue : DBNull.Value);
                 command.Parameters.AddWithValue("@srctitleinfo_lang", book.SourceTitleInfo.Language != null ? book.SourceTitleInfo.Language : DBNull.Value);
                 command.Parameters.AddWithValue("@srctitleinfo_src_lang", !string.IsNullOrEmpty(book.SourceTitleInfo.SrcLanguage) ? book.SourceTitleInfo.SrcLanguage : DBNull.Value);
 
                 command.Parameters.AddWithValue("@documentinfo_program_used", !string.IsNullOrEmpty(book.DocumentInfo.ProgramUsed2Create?.Text) ? book.DocumentInfo.ProgramUsed2Create.Text : DBNull.Value);
                 command.Parameters.AddWithValue("@documentinfo_date", book.DocumentInfo.DocumentDate != null ? book.DocumentInfo.DocumentDate.Text : DBNull.Value);
-                command.Parameters.AddWithValue("@documentinfo_date_value", book.DocumentInfo.DocumentDate?.DateValue != DateTime.MinValue && book.DocumentInfo.DocumentDate?.DateValue != null ? ((DateItem)book.DocumentInfo.DocumentDate).DateValue : DBNull.Value);
+                command.Parameters.AddWithValue("@documentinfo_date_value", book.DocumentInfo.DocumentDate?.DateValue != DateTime.MinValue && book.DocumentInfo.DocumentDate?.DateValue != null ? book.DocumentInfo.DocumentDate.DateValue : DBNull.Value);
                 command.Parameters.AddWithValue("@documentinfo_src_ocr", !string.IsNullOrEmpty(book.DocumentInfo.SourceOCR?.Text) ? book.DocumentInfo.SourceOCR?.Text : DBNull.Value);
                 command.Parameters.AddWithValue("@documentinfo_id", book.DocumentInfo.ID != null ? book.DocumentInfo.ID : DBNull.Value);
                 command.Parameters.AddWithValue("@documentinfo_version", book.DocumentInfo.DocumentVersion.HasValue ? book.DocumentInfo.DocumentVersion.Value : DBNull.Value);
@@ -2142,7 +2142,7 @@ SELECT url
                     }
                     if (reader["titleinfo_date_value"].GetType() != typeof(DBNull))
                     {
-                        ((DateItem)book.TitleInfo.BookDate).DateValue = reader.GetDateTime(reader.GetOrdinal("titleinfo_date_value"));
+                        book.TitleInfo.BookDate.DateValue = reader.GetDateTime(reader.GetOrdinal("titleinfo_date_value"));
                     }
                     book.TitleInfo.Language = reader["titleinfo_lang"] as string;
                     book.TitleInfo.SrcLanguage = reader["titleinfo_src_lang"] as string;
@@ -2167,7 +2167,7 @@ SELECT url
                     }
                     if (reader["srctitleinfo_date_value"].GetType() != typeof(DBNull))
                     {
-                        ((DateItem)book.SourceTitleInfo.BookDate).DateValue = reader.GetDateTime(reader.GetOrdinal("srctitleinfo_date_value"));
+                        book.SourceTitleInfo.BookDate.DateValue = reader.GetDateTime(reader.GetOrdinal("srctitleinfo_date_value"));
                     }
                     book.SourceTitleInfo.Language = reader["srctitleinfo_lang"] as string;
                     book.SourceTitleInfo.SrcLanguage = reader["srctitleinfo_src_lang"] as string;
@@ -2181,7 +2181,7 @@ SELECT url
                     book.DocumentInfo.DocumentDate = new DateItem(reader["documentinfo_date"] as string);
                     if (reader["documentinfo_date_value"].GetType() != typeof(DBNull))
                     {
-                        ((DateItem)book.DocumentInfo.DocumentDate).DateValue = reader.GetDateTime(reader.GetOrdinal("documentinfo_date_value"));
+                        book.DocumentInfo.DocumentDate.DateValue = reader.GetDateTime(reader.GetOrdinal("documentinfo_date_value"));
                     }
                     if (reader["documentinfo_src_ocr"].GetType() != typeof(DBNull))
                     {
