@@ -2336,12 +2336,12 @@ SELECT url
                 {
                     foreach (InlineImageItem item in book.TitleInfo.Cover.coverimages)
                     {
-                        BinaryItem bi = GetBinary(bookId, item.HRef);
+                        BinaryItem coverImage = GetBinary(bookId, item.HRef);
                         // GetBinary returns an item with a null Id when no row matches, and such
                         // covers are skipped.
-                        if (bi.Id != null)
+                        if (coverImage.Id != null)
                         {
-                            book.Images.Add(bi.Id, bi);
+                            book.Images.Add(coverImage.Id, coverImage);
                         }
                     }
                 }
@@ -2350,10 +2350,10 @@ SELECT url
                 {
                     foreach (InlineImageItem item in book.SourceTitleInfo.Cover.coverimages)
                     {
-                        BinaryItem bi = GetBinary(bookId, item.HRef);
-                        if (bi.Id != null)
+                        BinaryItem coverImage = GetBinary(bookId, item.HRef);
+                        if (coverImage.Id != null)
                         {
-                            book.Images.Add(bi.Id, bi);
+                            book.Images.Add(coverImage.Id, coverImage);
                         }
                     }
                 }
