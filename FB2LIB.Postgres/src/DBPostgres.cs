@@ -274,14 +274,14 @@ public partial class DBPostgres : IDBPlugin
     /// </summary>
     public void DeleteBook(int bookId)
     {
-        NpgsqlTransaction dt = conn.BeginTransaction();
+        NpgsqlTransaction transaction = conn.BeginTransaction();
         using(NpgsqlCommand command = new NpgsqlCommand())
         {
             // Only the book row is deleted here; whether link rows go with it depends on the
             // schema's foreign-key rules.
             command.CommandText = "delete from book where Id = @bookId;";
             command.Connection = conn;
-            command.Transaction = dt;
+            command.Transaction = transaction;
 
             command.Parameters.Add("@bookId", NpgsqlDbType.Integer).Value = bookId;
             try
@@ -290,10 +290,10 @@ public partial class DBPostgres : IDBPlugin
             }
             catch(Exception e)
             {
-                dt.Rollback();
+                transaction.Rollback();
                 throw new DatabaseOperationErrorException(bookId, e);
             }
-            dt.Commit();
+            transaction.Commit();
         }
     }
 
@@ -516,16 +516,16 @@ public partial class DBPostgres : IDBPlugin
     {
         if(dbSettings != null && dbSettings.settingsChanged)
         {
-            foreach(var par in typeof(DBSettings).GetProperties())
+            foreach(var property in typeof(DBSettings).GetProperties())
             {
                 // "Item" is the name the compiler gives an indexer property; reading it with
                 // GetValue and no index would throw, so it is skipped.
-                if(par.Name != "Item")
+                if(property.Name != "Item")
                 {
                     using(NpgsqlCommand command = new NpgsqlCommand())
                     {
-                        string comText = par.Name;
-                        object? value = par.GetValue(dbSettings);
+                        string comText = property.Name;
+                        object? value = property.GetValue(dbSettings);
 
                         // Upsert keyed on (parameter, user_id), so saving twice overwrites the
                         // value instead of adding a row.

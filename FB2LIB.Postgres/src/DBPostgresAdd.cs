@@ -580,21 +580,21 @@ public partial class DBPostgres: IDBPlugin
     public void AddBookGenre(int bookId, TitleGenreType genre, string tableName)
     {
         int genreId = 0;
-        using(NpgsqlCommand _command = new())
+        using(NpgsqlCommand searchCommand = new())
         {
             if(inserting)
             {
-                _command.Connection = insertConn;
-                _command.Transaction = insertTransaction;
+                searchCommand.Connection = insertConn;
+                searchCommand.Transaction = insertTransaction;
             }
             else
             {
-                _command.Connection = conn;
+                searchCommand.Connection = conn;
             }
 
-            _command.CommandText = "select id from genres where genre = @genre;";
-            _command.Parameters.Add("@genre", NpgsqlDbType.Varchar).Value = genre.Genre;
-            object? result = _command.ExecuteScalar();
+            searchCommand.CommandText = "select id from genres where genre = @genre;";
+            searchCommand.Parameters.Add("@genre", NpgsqlDbType.Varchar).Value = genre.Genre;
+            object? result = searchCommand.ExecuteScalar();
             if(result != null)
             {
                 genreId = (int) result;
@@ -622,22 +622,22 @@ public partial class DBPostgres: IDBPlugin
             }
         }
 
-        using var command2 = new NpgsqlCommand();
+        using var linkCommand = new NpgsqlCommand();
         if(inserting)
         {
-            command2.Connection = insertConn;
-            command2.Transaction = insertTransaction;
+            linkCommand.Connection = insertConn;
+            linkCommand.Transaction = insertTransaction;
         }
         else
         {
-            command2.Connection = conn;
+            linkCommand.Connection = conn;
         }
-        command2.CommandText = $"insert into {tableName} (book_id, genre_id, match) values (@book_id, @genre_id, @match)";
+        linkCommand.CommandText = $"insert into {tableName} (book_id, genre_id, match) values (@book_id, @genre_id, @match)";
 
-        command2.Parameters.Add("@book_id", NpgsqlDbType.Integer).Value = bookId;
-        command2.Parameters.Add("@genre_id", NpgsqlDbType.Integer).Value = genreId;
-        command2.Parameters.Add("@match", NpgsqlDbType.Integer).Value = genre.Match;
-        command2.ExecuteNonQuery();
+        linkCommand.Parameters.Add("@book_id", NpgsqlDbType.Integer).Value = bookId;
+        linkCommand.Parameters.Add("@genre_id", NpgsqlDbType.Integer).Value = genreId;
+        linkCommand.Parameters.Add("@match", NpgsqlDbType.Integer).Value = genre.Match;
+        linkCommand.ExecuteNonQuery();
     }
 
     /// <summary>
@@ -647,21 +647,21 @@ public partial class DBPostgres: IDBPlugin
     public void AddGenre(string genre, string lang, string name)
     {
         int genreId = 0;
-        using(NpgsqlCommand _command = new())
+        using(NpgsqlCommand searchCommand = new())
         {
             if(inserting)
             {
-                _command.Connection = insertConn;
-                _command.Transaction = insertTransaction;
+                searchCommand.Connection = insertConn;
+                searchCommand.Transaction = insertTransaction;
             }
             else
             {
-                _command.Connection = conn;
+                searchCommand.Connection = conn;
             }
 
-            _command.CommandText = "select id from genres where genre = @genre;";
-            _command.Parameters.Add("@genre", NpgsqlDbType.Varchar).Value = genre ?? string.Empty;
-            object? result = _command.ExecuteScalar();
+            searchCommand.CommandText = "select id from genres where genre = @genre;";
+            searchCommand.Parameters.Add("@genre", NpgsqlDbType.Varchar).Value = genre ?? string.Empty;
+            object? result = searchCommand.ExecuteScalar();
             if(result != null)
             {
                 genreId = (int) result;

@@ -698,11 +698,11 @@ SELECT url
             if(options.HasFlag(GetBookOptions.Authors))
             {
                 getBookAuthorsCommand.Parameters["@book_id"].Value = bookId;
-                using(NpgsqlDataReader reader2 = getBookAuthorsCommand.ExecuteReader(CommandBehavior.Default))
+                using(NpgsqlDataReader reader = getBookAuthorsCommand.ExecuteReader(CommandBehavior.Default))
                 {
-                    while(reader2.Read())
+                    while(reader.Read())
                     {
-                        book.TitleInfo.BookAuthors.Add(FB2LibDBUtils.ParseAuthor(reader2, getExtraData: false, "author"));
+                        book.TitleInfo.BookAuthors.Add(FB2LibDBUtils.ParseAuthor(reader, getExtraData: false, "author"));
                     }
                 }
             }
@@ -839,44 +839,44 @@ SELECT url
 
         if(options.HasFlag(GetBookOptions.Sequences))
         {
-            DataTable tbBookTitleInfoSequences = new();
-            GetBookSequences(bookId, tbBookTitleInfoSequences, "book_titleinfo_sequence", "titleinfo_sequence");
-            if(tbBookTitleInfoSequences.Rows.Count > 0)
+            DataTable tbBookSequences = new();
+            GetBookSequences(bookId, tbBookSequences, "book_titleinfo_sequence", "titleinfo_sequence");
+            if(tbBookSequences.Rows.Count > 0)
             {
                 SequenceType seq = new();
                 // Loading from parent 0 rebuilds the tree from rows with no parent downward; the
                 // root's children are the book's series.
-                seq.LoadFromTable(0, tbBookTitleInfoSequences);
+                seq.LoadFromTable(0, tbBookSequences);
                 book.TitleInfo.Sequences = seq.SubSections;
             }
 
             // Clear keeps the columns created by the first Load, so later loads reuse the same
             // schema.
-            tbBookTitleInfoSequences.Clear();
-            GetBookSequences(bookId, tbBookTitleInfoSequences, "book_srctitleinfo_sequence", "srctitleinfo_sequence");
-            if(tbBookTitleInfoSequences.Rows.Count > 0)
+            tbBookSequences.Clear();
+            GetBookSequences(bookId, tbBookSequences, "book_srctitleinfo_sequence", "srctitleinfo_sequence");
+            if(tbBookSequences.Rows.Count > 0)
             {
                 SequenceType srcSeq = new();
-                srcSeq.LoadFromTable(0, tbBookTitleInfoSequences);
+                srcSeq.LoadFromTable(0, tbBookSequences);
                 if(srcSeq.SubSections.Count > 0)
                 {
                     book.SourceTitleInfo.Sequences = srcSeq.SubSections;
                 }
             }
 
-            tbBookTitleInfoSequences.Clear();
-            GetBookSequences(bookId, tbBookTitleInfoSequences, "book_publishinfo_sequence", "publishinfo_sequence");
-            if(tbBookTitleInfoSequences.Rows.Count > 0)
+            tbBookSequences.Clear();
+            GetBookSequences(bookId, tbBookSequences, "book_publishinfo_sequence", "publishinfo_sequence");
+            if(tbBookSequences.Rows.Count > 0)
             {
-                SequenceType srcSeq = new();
-                srcSeq.LoadFromTable(0, tbBookTitleInfoSequences);
-                if(srcSeq.SubSections.Count > 0)
+                SequenceType publishSeq = new();
+                publishSeq.LoadFromTable(0, tbBookSequences);
+                if(publishSeq.SubSections.Count > 0)
                 {
                     if(book.PublishInfo == null)
                     {
                         book.PublishInfo = new(book);
                     }
-                    book.PublishInfo.Sequences = srcSeq.SubSections;
+                    book.PublishInfo.Sequences = publishSeq.SubSections;
                 }
             }
         }
