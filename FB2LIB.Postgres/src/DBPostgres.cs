@@ -524,13 +524,12 @@ public partial class DBPostgres : IDBPlugin
                 {
                     using(NpgsqlCommand command = new NpgsqlCommand())
                     {
-                        string comText = property.Name;
                         object? value = property.GetValue(dbSettings);
 
                         // Upsert keyed on (parameter, user_id), so saving twice overwrites the
                         // value instead of adding a row.
                         command.CommandText = "INSERT INTO settings(parameter, user_id, value) VALUES(@parameter, @user_id, @value) ON CONFLICT(parameter, user_id) DO UPDATE SET value = @value;";
-                        command.Parameters.Add("@parameter", NpgsqlDbType.Varchar).Value = comText;
+                        command.Parameters.Add("@parameter", NpgsqlDbType.Varchar).Value = property.Name;
                         command.Parameters.Add("@user_id", NpgsqlDbType.Integer).Value = _DB.CurrentUser.Id;
                         // Values are stored as their string form; a null property becomes an empty
                         // string.

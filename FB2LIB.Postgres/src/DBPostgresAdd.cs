@@ -18,8 +18,6 @@ public partial class DBPostgres: IDBPlugin
     /// </summary>
     public int AddBookData(ref FB2File book)
     {
-        int newBookId = 0;
-
         using(NpgsqlCommand command = new())
         {
             if(inserting)
@@ -136,9 +134,8 @@ public partial class DBPostgres: IDBPlugin
             command.Parameters.Add("@hash", NpgsqlDbType.Bytea).Value = book.Hash;
 
             // The cast relies on the id column being a 4-byte integer.
-            newBookId = (int)command.ExecuteScalar();
+            return (int)command.ExecuteScalar();
         }
-        return newBookId;
     }
 
     /// <summary>
@@ -444,8 +441,7 @@ public partial class DBPostgres: IDBPlugin
 
             // NULL never equals NULL in SQL, so a top-level series must be matched with IS NULL;
             // for parent 7 the text ends in "parent_id = '7'".
-            string comText = $"select id from {tableName} where name = @name and " + "parent_id " + (parentId != null ? "= '" + parentId + "'" : "IS NULL");
-            command.CommandText = comText;
+            command.CommandText = $"select id from {tableName} where name = @name and " + "parent_id " + (parentId != null ? "= '" + parentId + "'" : "IS NULL");
             command.Parameters.Add("@name", NpgsqlDbType.Varchar).Value = sequence.Name;
             // This parameter is not named in the select text above and is sent without being used.
             command.Parameters.AddWithValue("@parent_id", (parentId == null) ? DBNull.Value : parentId);
@@ -734,9 +730,7 @@ insert into genre_names (genre_id, lang, name)
             {
                 if(reader.Read())
                 {
-                    int result = reader.GetInt32(0);
-
-                    return result;
+                    return reader.GetInt32(0);
                 }
             }
         }

@@ -209,15 +209,13 @@ WHERE bg.book_id = {bookId};";
         {
             try
             {
-                var user = new User()
+                return new User()
                 {
                     Id = dataReader.GetInt32(0),
                     Username = dataReader.GetString(1),
                     PasswordHash = dataReader.GetString(2),
                     Rights = (UserRights)dataReader.GetInt32(3)
                 };
-
-                return user;
             }
             catch (Exception ex)
             {
@@ -649,8 +647,7 @@ SELECT url
                 book.DocumentInfo.ID = reader["documentinfo_id"] as string;
                 if(reader["documentinfo_version"].GetType() != typeof(DBNull))
                 {
-                    float? version = new float?(Convert.ToSingle(reader["documentinfo_version"]));
-                    book.DocumentInfo.DocumentVersion = version;
+                    book.DocumentInfo.DocumentVersion = Convert.ToSingle(reader["documentinfo_version"]);
                 }
                 if(reader["documentinfo_history"].GetType() != typeof(DBNull))
                 {
@@ -658,8 +655,7 @@ SELECT url
                     {
                         ElementName = ItemDocumentInfo.GetHistoryElementName()
                     };
-                    string his = reader["documentinfo_history"] as string;
-                    book.DocumentInfo.History.Load(XElement.Parse(his));
+                    book.DocumentInfo.History.Load(XElement.Parse(reader["documentinfo_history"] as string));
                 }
                 //publishinfo
                 if(reader["publishinfo_book_name"].GetType() != typeof(DBNull)
@@ -683,7 +679,7 @@ SELECT url
                     }
                     if(reader["publishinfo_year"].GetType() != typeof(DBNull))
                     {
-                        book.PublishInfo.Year = new int?(Convert.ToInt32(reader["publishinfo_year"]));
+                        book.PublishInfo.Year = Convert.ToInt32(reader["publishinfo_year"]);
                     }
                     if(reader["publishinfo_isbn"].GetType() != typeof(DBNull))
                     {
@@ -1275,7 +1271,6 @@ SELECT {bookTableName}.sequence_id as id,
     /// </summary>
     public int[] GetBooksWithoutHash()
     {
-        int[] ids;
         using(NpgsqlCommand command = new NpgsqlCommand())
         {
             if(inserting)
@@ -1289,10 +1284,8 @@ SELECT {bookTableName}.sequence_id as id,
             }
 
             command.CommandText = "select array_agg(id) from book where hash is null;";
-            ids = command.ExecuteScalar() as int[] ?? [];
+            return command.ExecuteScalar() as int[] ?? [];
         }
-
-        return ids;
     }
 
     /// <summary>
