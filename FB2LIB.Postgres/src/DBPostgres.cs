@@ -402,7 +402,7 @@ public partial class DBPostgres : IDBPlugin
             {
                 command.ExecuteNonQuery();
             }
-            catch(PostgresException ex) when(ex.SqlState == "23505")
+            catch(PostgresException ex) when(ex.SqlState == PostgresErrorCodes.UniqueViolation)
             {
                 string detail = ex.Detail;
                 // Takes the first "(n, m)" pair of integers in the detail text; for "(12, 5)" the
