@@ -186,18 +186,18 @@ namespace FB2LibDB
         {
             // Only files named "FB2LIB.*.dll" next to this assembly are scanned, and any type that
             // implements IDBPlugin is created with its parameterless constructor.
-            var dbPlugins = Directory.GetFiles(folder, "FB2LIB.*.dll");
-            foreach (string file in dbPlugins)
+            var pluginFiles = Directory.GetFiles(folder, "FB2LIB.*.dll");
+            foreach (string file in pluginFiles)
                 try
                 {
                     foreach (var type in Assembly.LoadFrom(file).GetTypes())
                         if (type.GetInterface("IDBPlugin") == typeof(IDBPlugin))
-                            if (Activator.CreateInstance(type) is IDBPlugin impp)
+                            if (Activator.CreateInstance(type) is IDBPlugin plugin)
                             {
                                 // Plugins are keyed by PluginName, so a later plugin with the same
                                 // name replaces the earlier one.
-                                _DBPlugins[impp.PluginName] = impp;
-                                _DBPlugins[impp.PluginName].DB = this;
+                                _DBPlugins[plugin.PluginName] = plugin;
+                                _DBPlugins[plugin.PluginName].DB = this;
                             }
                 }
                 catch (BadImageFormatException)
