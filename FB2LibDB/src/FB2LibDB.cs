@@ -422,11 +422,10 @@ namespace FB2LibDB
         {
             CheckAccessRights(token, UserRights.Write);
             _CurrentPlugin.BeginInsertTransaction();
-            var hash = book.Hash;
             // The duplicate check runs inside the insert transaction, so a book already present
             // ends that transaction with false before "Duplicate book." is thrown; the check goes
             // through GetBooksByHash and needs Read rights on the same token.
-            if (GetBooksByHash(token, hash).Length > 0)
+            if (GetBooksByHash(token, book.Hash).Length > 0)
             {
                 _CurrentPlugin.EndInsertTransaction(false);
                 throw new System.Exception("Duplicate book.");
@@ -486,64 +485,64 @@ namespace FB2LibDB
                 }
                 // The sequence list is cleared before each section, so sequences from title info,
                 // source title info and publish info are each linked only under their own tag.
-                List<SequenceData> sds = new List<SequenceData>();
+                List<SequenceData> addedSequences = new List<SequenceData>();
                 foreach (var sequence in book.TitleInfo.Sequences)
-                    sds.AddRange(_CurrentPlugin.AddSequence(sequence, null, "titleinfo_sequence"));
-                foreach (var sequence in sds)
+                    addedSequences.AddRange(_CurrentPlugin.AddSequence(sequence, null, "titleinfo_sequence"));
+                foreach (var sequence in addedSequences)
                     _CurrentPlugin.AddBookSequence(bookId, sequence.SequenceId, sequence.SequenceNumber, "book_titleinfo_sequence");
 
-                sds.Clear();
+                addedSequences.Clear();
                 foreach (var sequence in book.SourceTitleInfo.Sequences)
-                    sds.AddRange(_CurrentPlugin.AddSequence(sequence, null, "srctitleinfo_sequence"));
-                foreach (var sequence in sds)
+                    addedSequences.AddRange(_CurrentPlugin.AddSequence(sequence, null, "srctitleinfo_sequence"));
+                foreach (var sequence in addedSequences)
                     _CurrentPlugin.AddBookSequence(bookId, sequence.SequenceId, sequence.SequenceNumber, "book_srctitleinfo_sequence");
 
                 if (book.PublishInfo != null)
                 {
-                    sds.Clear();
+                    addedSequences.Clear();
                     foreach (var sequence in book.PublishInfo.Sequences)
-                        sds.AddRange(_CurrentPlugin.AddSequence(sequence, null, "publishinfo_sequence"));
-                    foreach (var sequence in sds)
+                        addedSequences.AddRange(_CurrentPlugin.AddSequence(sequence, null, "publishinfo_sequence"));
+                    foreach (var sequence in addedSequences)
                         _CurrentPlugin.AddBookSequence(bookId, sequence.SequenceId, sequence.SequenceNumber,
                             "book_publishinfo_sequence");
                 }
 
                 if (book.TitleInfo.Cover != null)
                 {
-                    foreach (var ii in book.TitleInfo.Cover.coverimages)
+                    foreach (var coverImage in book.TitleInfo.Cover.coverimages)
                     {
                         // A cover href pointing inside the file starts with "#", and the "#" is
                         // stripped before storing; for example "#cover.jpg" is stored as
                         // "cover.jpg". An empty href makes Substring(0, 1) throw.
-                        var coverId = ii.HRef.Substring(0, 1) == "#" ? ii.HRef.Substring(1) : ii.HRef;
+                        var coverId = coverImage.HRef.Substring(0, 1) == "#" ? coverImage.HRef.Substring(1) : coverImage.HRef;
                         _CurrentPlugin.AddBookCover(bookId, coverId, "book_titleinfo_cover");
                     }
                 }
                 if (book.SourceTitleInfo.Cover != null)
                 {
-                    foreach (var ii in book.SourceTitleInfo.Cover.coverimages)
+                    foreach (var coverImage in book.SourceTitleInfo.Cover.coverimages)
                     {
-                        var coverId = ii.HRef.Substring(0, 1) == "#" ? ii.HRef.Substring(1) : ii.HRef;
+                        var coverId = coverImage.HRef.Substring(0, 1) == "#" ? coverImage.HRef.Substring(1) : coverImage.HRef;
                         _CurrentPlugin.AddBookCover(bookId, coverId, "book_srctitleinfo_cover");
                     }
                 }
                 //Прочитали и запихали Url в БД
                 if (book.DocumentInfo.SourceUrLs.Count > 0)
-                    foreach (var source_url in book.DocumentInfo.SourceUrLs)
-                        _CurrentPlugin.AddDocumentinfoSrcUrl(bookId, source_url);
+                    foreach (var sourceUrl in book.DocumentInfo.SourceUrLs)
+                        _CurrentPlugin.AddDocumentinfoSrcUrl(bookId, sourceUrl);
 
                 // Записали жанры
                 var genres = new List<GenreType>();
                 foreach (var genre in book.TitleInfo.Genres)
                 {
                     _CurrentPlugin.AddBookGenre(bookId, genre, "book_titleinfo_genre");
-                    genres.Add((GenreType)genre);
+                    genres.Add(genre);
                 }
                 var SourceGenres = new List<GenreType>();
                 foreach (var genre in book.SourceTitleInfo.Genres)
                 {
                     _CurrentPlugin.AddBookGenre(bookId, genre, "book_srctitleinfo_genre");
-                    SourceGenres.Add((GenreType)genre);
+                    SourceGenres.Add(genre);
                 }
                 if (book.DocumentInfo.DocumentPublishers.Count > 0)
                     foreach (var publisher in book.DocumentInfo.DocumentPublishers)
