@@ -758,11 +758,11 @@ namespace FB2LibDB
         public int ChangeAuthor(Guid? token, int[] oldAuthors, int newAuthor)
         {
             CheckAccessRights(token, UserRights.Write);
-            var c = _CurrentPlugin.ChangeAuthor(oldAuthors, newAuthor);
+            var conflictBookId = _CurrentPlugin.ChangeAuthor(oldAuthors, newAuthor);
             // The old authors are removed only when the plugin returns 0 from ChangeAuthor. For
             // any other value the old rows and counters are left as they are and the value is just
             // returned.
-            if (c == 0)
+            if (conflictBookId == 0)
             {
                 // Удаляем информацию об авторе из БД
                 _CurrentPlugin.DeleteAuthor(oldAuthors);
@@ -781,10 +781,10 @@ namespace FB2LibDB
                 _CurrentPlugin.GetAuthor(newAuthor, ref newRow);
                 // The new author must already have a row in tbAuthors, or the assignment below
                 // throws on null.
-                var rowsForChange = tbAuthors.AsEnumerable().SingleOrDefault(r => r.Field<int>("id") == newAuthor); 
-                rowsForChange["bookCount"] = newRow["bookCount"];
+                var rowForChange = tbAuthors.AsEnumerable().SingleOrDefault(r => r.Field<int>("id") == newAuthor); 
+                rowForChange["bookCount"] = newRow["bookCount"];
             }
-            return c;
+            return conflictBookId;
         }
 
         public void SaveSettings()
