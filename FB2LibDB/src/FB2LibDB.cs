@@ -73,7 +73,7 @@ namespace FB2LibDB
 
         private readonly Dictionary<string, IDBPlugin> _DBPlugins = new();
 
-        private InsertState _inserting;
+        private InsertState _insertState;
 
         public NWMemoryCache cache;
 
@@ -216,7 +216,7 @@ namespace FB2LibDB
                 _CurrentPlugin.Connect(props);
                 _connected = true;
 
-                _inserting.UpdateTables = updateTables;
+                _insertState.UpdateTables = updateTables;
 
                 cache = new NWMemoryCache(this);
             }
@@ -556,7 +556,7 @@ namespace FB2LibDB
                 // The in-memory authors table is touched only when the caller asked for table
                 // updates in Connect or BeginInsert. This keeps bulk imports from doing a row
                 // lookup and a plugin read for every author.
-                if (_inserting.UpdateTables)
+                if (_insertState.UpdateTables)
                 {
                     #region Обновляем данные в таблице авторов DataBase.tbAuthors
                     foreach (var authorId in authors)
@@ -680,7 +680,7 @@ namespace FB2LibDB
                 _CurrentPlugin.DeleteBook(bookId);
             }
 
-            if (_inserting.UpdateTables)
+            if (_insertState.UpdateTables)
             {
                 #region Обновляем данные в таблице авторов DataBase.tbAuthors
                 //Удаляем книгу из tbAuthorBooks                   
@@ -818,7 +818,7 @@ namespace FB2LibDB
                     _CurrentPlugin.AddBookAuthor(newBook.ID, authorId, "book_titleinfo_author");
 
                 #region Обновляем данные в таблице авторов DataBase.tbAuthors
-                if (_inserting.UpdateTables)
+                if (_insertState.UpdateTables)
                 {
                     foreach (var authorId in newBook.TitleInfo.BookAuthorsAdded)
                     {
@@ -839,7 +839,7 @@ namespace FB2LibDB
                 foreach (var authorId in newBook.TitleInfo.BookAuthorsRemoved)
                     _CurrentPlugin.RemoveBookAuthor(newBook.ID, authorId, "book_titleinfo_author");
                 #region Обновляем данные в таблице авторов DataBase.tbAuthors
-                if (_inserting.UpdateTables)
+                if (_insertState.UpdateTables)
                 {
                     foreach (var authorId in newBook.TitleInfo.BookAuthorsRemoved)
                     {
@@ -901,7 +901,7 @@ namespace FB2LibDB
         {
             GC.SuppressFinalize(this);
             // An insert left open by an error is ended while the plugin is still there.
-            if (_inserting.Inserting) EndInsert();
+            if (_insertState.Inserting) EndInsert();
             // Disconnect also saves settings, so disposing a connected instance writes settings
             // first.
             if (_connected) Disconnect();
@@ -922,15 +922,15 @@ namespace FB2LibDB
             _CurrentPlugin.BeginInsert(DBProps);
             // Bulk insert mode picks the plugin without testing the connection and creates a new
             // cache.
-            _inserting.Inserting = true;
-            _inserting.UpdateTables = updateTables;
+            _insertState.Inserting = true;
+            _insertState.UpdateTables = updateTables;
             cache = new NWMemoryCache(this);
         }
 
         public void EndInsert()
         {
             _CurrentPlugin.EndInsert();
-            _inserting.Inserting = false;
+            _insertState.Inserting = false;
         }
 
         public void GetUsers()
