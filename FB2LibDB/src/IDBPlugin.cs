@@ -67,7 +67,7 @@ namespace FB2LibDB
 		/// <summary>
 		/// Adds Author-book connection
 		/// </summary>
-		void AddBookAuthor(int bookId, int docAuthorId, string tableName);
+		void AddBookAuthor(int bookId, int authorId, string tableName);
 
 		/// <summary>
 		/// Adds translator and returns its id. 
@@ -84,7 +84,7 @@ namespace FB2LibDB
 		/// Returns a list rather than one id; parentId is nullable for a sequence with no parent.
 		/// </summary>
 		List<SequenceData> AddSequence(SequenceType sequence, int? parentId, string tableName);
-		void AddBookCover(int bookId, string coverId, string tableId);
+		void AddBookCover(int bookId, string coverId, string tableName);
 		void AddDocumentinfoSrcUrl(int bookId, string srcUrl);
 		void AddGenre(string genreId, string lang, string name);
 		/// <summary>
