@@ -4,8 +4,8 @@ public class BookAddingErrorException : Exception
 {
 	public BookAddingErrorException() { }
 	/// <summary>
-	/// bookId fills the placeholder in the ErrorAddingBook format string.
+	/// bookTitle fills the placeholder in the ErrorAddingBook format string.
 	/// </summary>
-	public BookAddingErrorException(string bookId) : base(string.Format(ExceptionMessages.ErrorAddingBook, bookId)) { }
-	public BookAddingErrorException(string bookId, Exception inner) : base(string.Format(ExceptionMessages.ErrorAddingBook, bookId) + " " + inner.Message, inner) { }
+	public BookAddingErrorException(string bookTitle) : base(string.Format(ExceptionMessages.ErrorAddingBook, bookTitle)) { }
+	public BookAddingErrorException(string bookTitle, Exception inner) : base(string.Format(ExceptionMessages.ErrorAddingBook, bookTitle) + " " + inner.Message, inner) { }
 }
