@@ -87,7 +87,7 @@ namespace FB2LibDB
 		{
 			// An empty or missing field matches IS NULL, never an empty string, and single quotes
 			// are doubled, so O'Brien becomes O''Brien.
-			string result = "select id from " + tableName + " where " +
+			return "select id from " + tableName + " where " +
 				"first_name " + (string.IsNullOrEmpty(author.FirstName?.Text) ? "IS NULL and " : "= '" + author.FirstName.Text.Replace("'", "''") + "' and ") +
 				"middle_name " + (string.IsNullOrEmpty(author.MiddleName?.Text) ? "IS NULL and " : "= '" + author.MiddleName.Text.Replace("'", "''") + "' and ") +
 				"last_name " + (string.IsNullOrEmpty(author.LastName?.Text) ? "IS NULL and " : "= '" + author.LastName.Text.Replace("'", "''") + "' and ") +
@@ -96,7 +96,6 @@ namespace FB2LibDB
 				"home_page " + (string.IsNullOrEmpty(author.HomePage?.Text) ? "IS NULL and " : "= '" + author.HomePage.Text.Replace("'", "''") + "' and ") +
 				"uid " + (string.IsNullOrEmpty(author.UID?.Text) ? "IS NULL;" : "= '" + author.UID.Text.Replace("'", "''") + "';") +
 				"select last_insert_rowid();";
-			return result;
 		}
 	}
 }
