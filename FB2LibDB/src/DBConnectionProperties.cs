@@ -186,7 +186,7 @@ public class DBConnectionProperties : INotifyPropertyChanged
 			return Name + ": " + DriverName + " - " + Username + "@" + Host + ":" + Port;
 	}
 
-	private readonly Encryptor en;
+	private readonly Encryptor encryptor;
 
 	/// <summary>
 	/// DataContract deserialization skips constructors and field initializers, so fields missing
@@ -194,7 +194,7 @@ public class DBConnectionProperties : INotifyPropertyChanged
 	/// </summary>
 	public DBConnectionProperties()
 	{
-		en = new Encryptor();
+		encryptor = new Encryptor();
 	}
 
 	/// <summary>
