@@ -75,7 +75,7 @@ namespace FB2LibDB.Exceptions {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Error adding book ~,.
+        ///   Looks up a localized string similar to Error adding book {0},.
         /// </summary>
         internal static string ErrorAddingBook {
             get {
