@@ -4,7 +4,7 @@ using System.IO;
 using System.Windows.Forms;
 
 using FB2LibDB;
-using system = FB2LibDB.Encryption;
+using FB2LibDB.Encryption;
 
 
 namespace NowhereLib
@@ -161,7 +161,7 @@ namespace NowhereLib
                 usersBS.SuspendBinding();
                 // Only the hash from Encryptor.GetHash is passed to _DB, never the typed password.
                 _DB.AddUser(_token, userEdit.userNameTextBox.Text,
-                    system.Encryptor.GetHash(userEdit.passwordTextBox.Text), (short)rights);
+                    Encryptor.GetHash(userEdit.passwordTextBox.Text), (short)rights);
                 usersBS.ResumeBinding();
             }
         }
@@ -180,7 +180,7 @@ namespace NowhereLib
                 // The row is addressed by its "id", so renaming a user still updates the same
                 // record.
                 _DB.UpdateUser(_token, (int)userRow["id"], userEdit.userNameTextBox.Text,
-                    userEdit.passwordTextBox.Text == "" ? userRow["passwordHash"].ToString() : system.Encryptor.GetHash(userEdit.passwordTextBox.Text), (short)rights);
+                    userEdit.passwordTextBox.Text == "" ? userRow["passwordHash"].ToString() : Encryptor.GetHash(userEdit.passwordTextBox.Text), (short)rights);
                 usersBS.ResumeBinding();
             }
         }
