@@ -318,10 +318,10 @@ public abstract partial class ProgramJobs
 			var source = Application.OpenForms.OfType<SourceViewForm>().Single();
 			source.Get<TextBox>("searchTextBox").Text = "Рассвет";
 			source.Fire("searchButton_Click");
-			Assert.Equal("Рассвет", source.Get<RichTextBox>("richTextBox1").SelectedText);
+			Assert.Equal("Рассвет", source.Get<RichTextBox>("sourceRichTextBox").SelectedText);
 			source.Get<TextBox>("searchTextBox").Text = "Звездина";
 			source.Fire("searchButton_Click");
-			Assert.Equal("Звездина", source.Get<RichTextBox>("richTextBox1").SelectedText);
+			Assert.Equal("Звездина", source.Get<RichTextBox>("sourceRichTextBox").SelectedText);
 			source.Close();
 
 			books.Select(Ids(books));
@@ -553,7 +553,7 @@ public abstract partial class ProgramJobs
 			}));
 			form.Fire("GBDGVEditBookDataToolStripMenuItem_Click");
 			form.Fire("viewBookSourceToolStripMenuItem1_Click");
-			Assert.Contains("Огни над полем", Application.OpenForms.OfType<SourceViewForm>().Single().Get<RichTextBox>("richTextBox1").Text);
+			Assert.Contains("Огни над полем", Application.OpenForms.OfType<SourceViewForm>().Single().Get<RichTextBox>("sourceRichTextBox").Text);
 
 			genreBooks.Select(Ids(genreBooks));
 			string differences = null;

@@ -11,11 +11,11 @@ namespace NowhereLib
         public SourceViewForm(string book)
         {
             InitializeComponent();
-            this.richTextBox1.Text = book;
+            this.sourceRichTextBox.Text = book;
             searchPoint = 0;
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void closeButton_Click(object sender, EventArgs e)
         {
             Close();
         }
@@ -30,17 +30,17 @@ namespace NowhereLib
 
             // The search is case-sensitive and starts at searchPoint, not at the caret. With no
             // match after searchPoint it starts again from the top.
-            int pos = richTextBox1.Find(searchString, searchPoint, RichTextBoxFinds.MatchCase);
-            if (pos == -1) pos = richTextBox1.Find(searchString, 0, RichTextBoxFinds.MatchCase);
+            int pos = sourceRichTextBox.Find(searchString, searchPoint, RichTextBoxFinds.MatchCase);
+            if (pos == -1) pos = sourceRichTextBox.Find(searchString, 0, RichTextBoxFinds.MatchCase);
             if (pos != -1)
             { 
                 // The next search resumes after this match. For example, "ab" found at 10 moves
                 // searchPoint to 12. With no match at all, searchPoint and the selection stay
                 // unchanged.
                 searchPoint = pos + searchString.Length;
-                richTextBox1.Select(pos, searchString.Length);
-                richTextBox1.ScrollToCaret();
-                richTextBox1.Focus();
+                sourceRichTextBox.Select(pos, searchString.Length);
+                sourceRichTextBox.ScrollToCaret();
+                sourceRichTextBox.Focus();
             }
         }
     }
