@@ -35,7 +35,7 @@ namespace NowhereLib
         public List<FB2LibDB.DBDriverProperties> availablePlugins;
         private List<Button> latinButtons;
         private List<Button> russianButtons;
-        private ButtonsMode buttMode;
+        private ButtonsMode buttonsMode;
         public string appPath;
         private Button selectedButton;
         private Color oldColor;
@@ -66,7 +66,7 @@ namespace NowhereLib
         /// </summary>
         private Guid? _token;
         private CombineAuthorForm CombineAuthorForm;
-        BookEditForm bef;
+        BookEditForm bookEditForm;
         
         private int currentAuthorRowIndex;
         private int currentAuthorId;
@@ -178,7 +178,7 @@ namespace NowhereLib
             
             config = Config.Read(configPath);
             WindowState = config.FormWindowState;
-            buttMode = ButtonsMode.none;
+            buttonsMode = ButtonsMode.none;
             GenerateButtons();
             DB = new FB2LibDB.FB2LibDB()
             {
@@ -333,29 +333,29 @@ namespace NowhereLib
             int left = 111;
             foreach (var ch in latinCharacters)
             {
-                var butt = new Button()
+                var button = new Button()
                 {
                     Location = new System.Drawing.Point(left, 5),
                     Size = new System.Drawing.Size(20, 21),
                     Text = ch.ToString(),
                     Tag = "letterButton"
                 };
-                butt.Click += new EventHandler(OnLetterButtonClick);
-                latinButtons.Add(butt);
+                button.Click += new EventHandler(OnLetterButtonClick);
+                latinButtons.Add(button);
                 left += 22;
             }
             left = 111;
             foreach (var ch in russianCharacters)
             {
-                var butt = new Button()
+                var button = new Button()
                 {
                     Location = new System.Drawing.Point(left, 5),
                     Size = new System.Drawing.Size(20, 20),
                     Text = ch.ToString(),
                     Tag = "letterButton"
                 };
-                butt.Click += new EventHandler(OnLetterButtonClick);
-                russianButtons.Add(butt);
+                button.Click += new EventHandler(OnLetterButtonClick);
+                russianButtons.Add(button);
                 left += 22;
             }
         }
@@ -371,29 +371,29 @@ namespace NowhereLib
             {
                 foreach (FB2LibDB.DBConnectionProperties p in config.dBConnections)
                 {
-                    ToolStripMenuItem mnu1 = new ToolStripMenuItem(p.Name)
+                    ToolStripMenuItem connectionItem = new ToolStripMenuItem(p.Name)
                     {
                         Checked = true
                     };
-                    mnu1.Click += new EventHandler(ConnectionMenuItem_Click);
-                    connectionsToolStripMenuItem.DropDownItems.Add(mnu1);
+                    connectionItem.Click += new EventHandler(ConnectionMenuItem_Click);
+                    connectionsToolStripMenuItem.DropDownItems.Add(connectionItem);
                     // Only the default connection is shown checked.
                     if (p.Name == config.DefaultConnectionName)
                     {
-                        mnu1.Checked = true;
+                        connectionItem.Checked = true;
                     }
                     else
                     {
-                        mnu1.Checked = false;
+                        connectionItem.Checked = false;
                     }
 
                     // перенос книг
-                    ToolStripMenuItem mnu2 = new ToolStripMenuItem(p.Name)
+                    ToolStripMenuItem moveItem = new ToolStripMenuItem(p.Name)
                     {
                         Name = p.Name
                     };
-                    mnu2.Click += new EventHandler(bookMove_Click);
-                    moveBooksToAnotherDatabaseToolStripMenuItem.DropDownItems.Add(mnu2);
+                    moveItem.Click += new EventHandler(bookMove_Click);
+                    moveBooksToAnotherDatabaseToolStripMenuItem.DropDownItems.Add(moveItem);
                 }
             }
         }
@@ -403,7 +403,7 @@ namespace NowhereLib
         /// </summary>
         private void bookMove_Click(object sender, EventArgs e)
         {
-            ToolStripMenuItem mnu = sender as ToolStripMenuItem;
+            ToolStripMenuItem menuItem = sender as ToolStripMenuItem;
             if (dgvAuthorBooks.SelectedRows.Count < 1) return;
             Cursor.Current = Cursors.WaitCursor;
             EnableControls(false);
@@ -418,7 +418,7 @@ namespace NowhereLib
                 }
                 dgvAuthorBooks.ClearSelection();
                 Application.DoEvents();
-                FB2LibDB.DBConnectionProperties props = config.dBConnections[config.dBConnections.Find("name", mnu.Text)];
+                FB2LibDB.DBConnectionProperties props = config.dBConnections[config.dBConnections.Find("name", menuItem.Text)];
                 TargetDb.BeginInsert(props, false);
                 Guid? token = null;
                 if (!string.IsNullOrEmpty(props.SavedUsername) && !string.IsNullOrEmpty(props.SavedPassword))
@@ -451,10 +451,10 @@ namespace NowhereLib
                 }
                 else
                 {
-                    UserAuthForm uaf = new UserAuthForm(TargetDb);
-                    if (uaf.ShowDialog() == DialogResult.OK)
+                    UserAuthForm userAuthForm = new UserAuthForm(TargetDb);
+                    if (userAuthForm.ShowDialog() == DialogResult.OK)
                     {
-                        token = uaf.token;
+                        token = userAuthForm.token;
                         MoveBooks(ids, TargetDb, token);
                     }
                 }
@@ -570,11 +570,11 @@ namespace NowhereLib
                 }
                 else
                 {
-                    UserAuthForm uaf = new UserAuthForm(DB);
-                    if (uaf.ShowDialog() == DialogResult.OK)
+                    UserAuthForm userAuthForm = new UserAuthForm(DB);
+                    if (userAuthForm.ShowDialog() == DialogResult.OK)
                     {
                         Cursor.Current = Cursors.WaitCursor;
-                        _token = uaf.token;
+                        _token = userAuthForm.token;
                         DB.FillTables(_token);
                         Cursor.Current = Cursors.Default;
                     }
@@ -587,11 +587,11 @@ namespace NowhereLib
             }
             else
             {
-                UserAuthForm uaf = new UserAuthForm(DB);
-                if (uaf.ShowDialog() == DialogResult.OK)
+                UserAuthForm userAuthForm = new UserAuthForm(DB);
+                if (userAuthForm.ShowDialog() == DialogResult.OK)
                 {
                     Cursor.Current = Cursors.WaitCursor;
-                    _token = uaf.token;
+                    _token = userAuthForm.token;
                     DB.FillTables(_token);
                     Cursor.Current = Cursors.Default;
                 }
@@ -615,11 +615,11 @@ namespace NowhereLib
             {
                 // The last selection is stored as text. An empty or non-numeric value skips the
                 // restore.
-                if(int.TryParse(DB.DataBaseSettings.LastSelectedAuthor, out int lastDataSetPosition))
+                if(int.TryParse(DB.DataBaseSettings.LastSelectedAuthor, out int lastAuthorId))
                 {
                    
-                   GoToAuthor(lastDataSetPosition);
-                    UpdateAuthorPane(lastDataSetPosition);
+                   GoToAuthor(lastAuthorId);
+                    UpdateAuthorPane(lastAuthorId);
                 }
                 if(int.TryParse(DB.DataBaseSettings.LastSelectedBookId, out int lastBookId))
                 {
@@ -672,8 +672,8 @@ namespace NowhereLib
 
         private void ConnectionMenuItem_Click(object sender, EventArgs e)
         {
-            var mnu = sender as ToolStripMenuItem;
-            var props = config.dBConnections[config.dBConnections.Find("Name", mnu.Text)];
+            var menuItem = sender as ToolStripMenuItem;
+            var props = config.dBConnections[config.dBConnections.Find("Name", menuItem.Text)];
             // The selected author is stored on the database being left, so it can be restored when
             // that database is opened again.
             if (DB.Connected)
@@ -719,22 +719,22 @@ namespace NowhereLib
             }
             // Switching alphabets drops any letter filter and the highlighted letter.
             dvAuthors.RowFilter = "";
-            List<Button> letButtons = new List<Button>();
-            ButtonsMode newMode = buttMode;
-            Button p = (Button)sender;
-            if (p.Tag.ToString() == "latin")
+            List<Button> letterButtons = new List<Button>();
+            ButtonsMode newMode = buttonsMode;
+            Button alphabetButton = (Button)sender;
+            if (alphabetButton.Tag.ToString() == "latin")
             {
-                letButtons = latinButtons;
+                letterButtons = latinButtons;
                 newMode = ButtonsMode.latin;
             }
-            else if (p.Tag.ToString() == "russian")
+            else if (alphabetButton.Tag.ToString() == "russian")
             {
-                letButtons = russianButtons;
+                letterButtons = russianButtons;
                 newMode = ButtonsMode.russian;
             }
 
             // Clicking the alphabet that is already shown leaves the buttons in place.
-            if (buttMode != newMode)
+            if (buttonsMode != newMode)
             {
                 // Reverse buffers the whole sequence first, so controls can be removed from the
                 // collection while it is being walked.
@@ -746,11 +746,11 @@ namespace NowhereLib
                     }
                 }
 
-                foreach (var btn in letButtons)
+                foreach (var btn in letterButtons)
                 {
                     alphabetSelectorPanel.Controls.Add(btn);
                 }
-                buttMode = newMode;
+                buttonsMode = newMode;
             }
         }
         private void OnLetterButtonClick(object sender, EventArgs e)
@@ -785,9 +785,9 @@ namespace NowhereLib
         private DialogResult EditBook(int bookId)
         {
             FB2File book = DB.GetBook(_token, bookId, FB2LibDB.GetBookOptions.ForEditing);
-            bef = new BookEditForm(_token, book, DB);
-            bef.SetUpForm(book);
-            var result = bef.ShowDialog();
+            bookEditForm = new BookEditForm(_token, book, DB);
+            bookEditForm.SetUpForm(book);
+            var result = bookEditForm.ShowDialog();
             UpdateBookPane();
             return result;
         }
@@ -818,9 +818,9 @@ namespace NowhereLib
         {
             int[] ids = new int[dgvAuthorBooks.SelectedRows.Count];
             int i = 0;
-            foreach (DataGridViewRow c in dgvAuthorBooks.SelectedRows)
+            foreach (DataGridViewRow row in dgvAuthorBooks.SelectedRows)
             {
-                ids[i] = (int)c.Cells[0].Value;
+                ids[i] = (int)row.Cells[0].Value;
                 i++;
             }
 
@@ -861,12 +861,12 @@ namespace NowhereLib
             foreach (string book in files)
             {
                 string bookName = Path.GetFileName(book);
-                long fInfo = new FileInfo(book).Length;
+                long fileSize = new FileInfo(book).Length;
 
                 DataRow row = tbImport.NewRow();
                 row["fileName"] = bookName;
                 row["filePath"] = book;
-                row["fileSize"] = fInfo;
+                row["fileSize"] = fileSize;
                 tbImport.Rows.Add(row);
             }
         }
@@ -948,8 +948,8 @@ namespace NowhereLib
 
         private void settingsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            SettingsForm sq = new SettingsForm(_token, config, DB, _props);
-            sq.ShowDialog();
+            SettingsForm settingsForm = new SettingsForm(_token, config, DB, _props);
+            settingsForm.ShowDialog();
         }
 
         private void toolStripButtonStartImport_Click(object sender, EventArgs e)
@@ -1332,11 +1332,11 @@ namespace NowhereLib
         {
             if(dgvAuthors.SelectedRows.Count > 0)
             {
-                int author = (int)dgvAuthors.SelectedRows[0].Cells[0].Value;
+                int authorId = (int)dgvAuthors.SelectedRows[0].Cells[0].Value;
                 currentAuthorRowIndex = dgvAuthors.SelectedCells[0].RowIndex;
                 // Kept so the selection can follow this author after the grid is re-sorted.
                 currentAuthorId = (int)dgvAuthors.SelectedRows[0].Cells["dgvAuthorsColId"].Value;
-                UpdateAuthorPane(author);
+                UpdateAuthorPane(authorId);
             }
         }
         private void UpdateAuthorPane(int authorId)
@@ -1470,12 +1470,12 @@ namespace NowhereLib
                 ids[i] = (int)row.Cells[0].Value;
                 i++;
             }
-            int results = DB.DeleteDuplicatesByHash(_token, ids);
-            MessageBox.Show($"Deleted {results} books.");
+            int deletedCount = DB.DeleteDuplicatesByHash(_token, ids);
+            MessageBox.Show($"Deleted {deletedCount} books.");
             if (dgvAuthors.SelectedRows.Count > 0)
             {
-                int author = (int)dgvAuthors.SelectedRows[0].Cells[0].Value;
-                UpdateAuthorPane(author);
+                int authorId = (int)dgvAuthors.SelectedRows[0].Cells[0].Value;
+                UpdateAuthorPane(authorId);
             }
         }
         private void authorsDataGridView_KeyDown(object sender, KeyEventArgs e)
@@ -1570,13 +1570,13 @@ namespace NowhereLib
                     return;
                 }
             }
-            FolderBrowserDialog sf = new FolderBrowserDialog();
+            FolderBrowserDialog folderDialog = new FolderBrowserDialog();
             {
                 if (!string.IsNullOrEmpty(_props.LastSavePath))
                 {
-                    sf.SelectedPath = _props.LastSavePath;
+                    folderDialog.SelectedPath = _props.LastSavePath;
                 }
-                if (sf.ShowDialog() == DialogResult.OK)
+                if (folderDialog.ShowDialog() == DialogResult.OK)
                 {
                     EnableProgressBar("SavingBooks", 0, booksIds.Length);
                     Cursor.Current = Cursors.WaitCursor;
@@ -1586,22 +1586,22 @@ namespace NowhereLib
                         Application.DoEvents();
                         FB2File book = DB.GetBook(_token, bookId, FB2LibDB.GetBookOptions.WithSourceCode);
                         string fileName = MakeValidFileName((book.TitleInfo.BookAuthors[0].LastName ?? book.TitleInfo.BookAuthors[0].NickName).ToString()) + " - " + MakeValidFileName(book.TitleInfo.BookTitle.ToString()) + "." + bookId.ToString() + ".fb2";
-                        book.ToXML(true, true).Save(Path.Combine(sf.SelectedPath, fileName));
+                        book.ToXML(true, true).Save(Path.Combine(folderDialog.SelectedPath, fileName));
 
                         // The .fb2 is packed into "<name>.fb2.zip" in the same folder and then
                         // removed, leaving only the archive.
-                        string zipPath = $@"{fileName}.zip";
-                        using (ZipArchive archive = ZipFile.Open(Path.Combine(sf.SelectedPath, zipPath), ZipArchiveMode.Create))
+                        string zipFileName = $@"{fileName}.zip";
+                        using (ZipArchive archive = ZipFile.Open(Path.Combine(folderDialog.SelectedPath, zipFileName), ZipArchiveMode.Create))
                         {
-                            archive.CreateEntryFromFile(Path.Combine(sf.SelectedPath, fileName), fileName, CompressionLevel.Optimal);
+                            archive.CreateEntryFromFile(Path.Combine(folderDialog.SelectedPath, fileName), fileName, CompressionLevel.Optimal);
                         }
-                        File.Delete(Path.Combine(sf.SelectedPath, fileName));
+                        File.Delete(Path.Combine(folderDialog.SelectedPath, fileName));
 
                         if (stopOperations) break;
                     }
                     Cursor.Current = Cursors.Default;
                     // The chosen folder becomes the target of later move operations.
-                    _props.LastSavePath = sf.SelectedPath;
+                    _props.LastSavePath = folderDialog.SelectedPath;
                     DisableProgressBar();
                 }
             }
@@ -1681,14 +1681,14 @@ namespace NowhereLib
 
                     try
                     {
-                        ProcessStartInfo m_Process = new ProcessStartInfo(config.WinMergePath)
+                        ProcessStartInfo startInfo = new ProcessStartInfo(config.WinMergePath)
                         {
                             Arguments = $" /e /maximize /m Full /u \"{tmpFile1}\" \"{tmpFile2}\""
                         };
-                        Process myProcess = Process.Start(m_Process);
+                        Process process = Process.Start(startInfo);
                         // The UI waits until WinMerge exits. The finally block removes the temp
                         // files whether or not it started.
-                        myProcess.WaitForExit();
+                        process.WaitForExit();
                     }
                     catch (Exception ex)
                     {
@@ -1702,9 +1702,9 @@ namespace NowhereLib
                 }
                 else
                 {
-                    BookCompareForm cmp = new BookCompareForm(book1String, book2String);
-                    cmp.ShowDialog();
-                    cmp.Dispose();
+                    BookCompareForm compareForm = new BookCompareForm(book1String, book2String);
+                    compareForm.ShowDialog();
+                    compareForm.Dispose();
                 }
             }
             dgvAuthorBooks.Focus();
@@ -1786,11 +1786,11 @@ namespace NowhereLib
             {
                 IncrementProgress();
                 Application.DoEvents();
-                int book = (int)row.Cells[0].Value;
-                FB2File bookFile = DB.GetBook(_token, book, FB2LibDB.GetBookOptions.All);
+                int bookId = (int)row.Cells[0].Value;
+                FB2File bookFile = DB.GetBook(_token, bookId, FB2LibDB.GetBookOptions.All);
                 int bookSize = bookFile.Size;
-                DB.UpdateBookSize(_token, book, bookSize);
-                DB.UpdateHash(_token, book, bookFile.Hash);
+                DB.UpdateBookSize(_token, bookId, bookSize);
+                DB.UpdateHash(_token, bookId, bookFile.Hash);
 
                 row.Cells["dgvAuthorBooksColSize"].Value = bookSize;
                 if (stopOperations) break;
@@ -1851,20 +1851,20 @@ namespace NowhereLib
             tempBook.Save(tmpFile);
             if(!string.IsNullOrEmpty(config.ExternalReaderPath) && File.Exists(config.ExternalReaderPath))
             {
-                Process myProcess = Process.Start(new ProcessStartInfo(config.ExternalReaderPath)
+                Process process = Process.Start(new ProcessStartInfo(config.ExternalReaderPath)
                 {
                     Arguments = $"\"{tmpFile}\""
                 });
-                myProcess.WaitForExit();
+                process.WaitForExit();
                 File.Delete(tmpFile);
             }
             else
             {
                 // Mono's shell execute does not pass a document on, so on Unix xdg-open gets it.
-                Process myProcess = Process.Start(Environment.OSVersion.Platform == PlatformID.Unix
+                Process process = Process.Start(Environment.OSVersion.Platform == PlatformID.Unix
                     ? new ProcessStartInfo("xdg-open") { Arguments = $"\"{tmpFile}\"" }
                     : new ProcessStartInfo(tmpFile) { UseShellExecute = true });
-                myProcess.WaitForExit();
+                process.WaitForExit();
                 File.Delete(tmpFile);
             }
         }
@@ -2116,8 +2116,8 @@ namespace NowhereLib
         {
             if(dgvGenreBooks.SelectedRows.Count > 0)
             {
-                int book = (int)dgvGenreBooks.SelectedRows[0].Cells[0].Value;
-                EditBook(book);
+                int bookId = (int)dgvGenreBooks.SelectedRows[0].Cells[0].Value;
+                EditBook(bookId);
             }
             
         }
@@ -2129,8 +2129,8 @@ namespace NowhereLib
                 Cursor = Cursors.WaitCursor;
                 int bookId = (int)dgvGenreBooks.SelectedRows[0].Cells[0].Value;
 
-                FB2File fB2File = DB.GetBook(_token, bookId, FB2LibDB.GetBookOptions.ForPreview);
-                genresBookPane.UpdateBookPane(fB2File);
+                FB2File book = DB.GetBook(_token, bookId, FB2LibDB.GetBookOptions.ForPreview);
+                genresBookPane.UpdateBookPane(book);
                 genresBookPane.Visible = true;
 
                 LabelBookId.Text = $"Book ID: {bookId}";
