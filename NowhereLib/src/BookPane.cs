@@ -54,11 +54,11 @@ public partial class BookPane : UserControl
 
             // This is the last index to show, not a count. With 3 authors it is 2; with 40 it is
             // 30, so 31 names show. With none it is -1 and the loop is skipped.
-            int authors_count = _description.TitleInfo.BookAuthors.Count > 30 ? 30 : _description.TitleInfo.BookAuthors.Count - 1;
-            for (int i = 0; i <= authors_count; i++)
+            int lastAuthorIndex = _description.TitleInfo.BookAuthors.Count > 30 ? 30 : _description.TitleInfo.BookAuthors.Count - 1;
+            for (int i = 0; i <= lastAuthorIndex; i++)
             {
                 string authorline = _description.TitleInfo.BookAuthors[i].LastNameWithInitials;
-                if (i == authors_count)
+                if (i == lastAuthorIndex)
                 {
                     authorsLabel.Text += authorline;
                 }
@@ -77,12 +77,12 @@ public partial class BookPane : UserControl
 
             genresLabel.Text = "";
             genresLabel.Links.Clear();
-            int genres_count = _description.TitleInfo.Genres.Count - 1;
-            for (int i = 0; i <= genres_count; i++)
+            int lastGenreIndex = _description.TitleInfo.Genres.Count - 1;
+            for (int i = 0; i <= lastGenreIndex; i++)
             {
                 string genreline = String.IsNullOrEmpty(_description.TitleInfo.Genres[i].GenreLocalized)
                     ? _description.TitleInfo.Genres[i].Genre : _description.TitleInfo.Genres[i].GenreLocalized;
-                if (i == genres_count)
+                if (i == lastGenreIndex)
                 {
                     genresLabel.Text += genreline;
                 }
@@ -132,12 +132,12 @@ public partial class BookPane : UserControl
             {
                 annotationLabel.Text = _description.TitleInfo.Annotation.ToXML().ToString();
 
-                var rtfConverter = _description.TitleInfo.Annotation.ToRTF();
+                var annotationRtf = _description.TitleInfo.Annotation.ToRTF();
                 // Setting Rtf throws on text the RichTextBox cannot parse. Then the box is
                 // emptied rather than stopping the rest of the update.
                 try
                 {
-                    richTextBoxAnnotation.Rtf = rtfConverter;
+                    richTextBoxAnnotation.Rtf = annotationRtf;
                 }
                 catch { richTextBoxAnnotation.Rtf = ""; }
             }
@@ -201,16 +201,14 @@ public partial class BookPane : UserControl
 
     private void authorsLabel_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
     {
-        object linkData = e.Link.LinkData;
-        AuthorsLabelClickEvent(this, new AuthorsLabelClickEventArgs(){ AuthorId = (int)linkData });
+        AuthorsLabelClickEvent(this, new AuthorsLabelClickEventArgs(){ AuthorId = (int)e.Link.LinkData });
     }
 
     private void genresLabel_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
     {
-        object linkData = e.Link.LinkData;
         GenresLabelClickEvent?.Invoke(
             this,
-            new GenresLabelClickEventArgs() { GenreId = (string)linkData });
+            new GenresLabelClickEventArgs() { GenreId = (string)e.Link.LinkData });
     }
 
     private void previousCoverButton_Click(object sender, EventArgs e)
