@@ -51,8 +51,7 @@ public partial class CombineAuthorForm : Form
     private void SearchTextBox_TextChanged(object sender, EventArgs e)
     {
         // The authors being merged are excluded so none can be picked as its own target.
-        string filterString = $"author like '%{EscapeLikeValue(SearchTextBox.Text)}%' and id not in ({string.Join(",", _authorsIds)})";
-        authorsBS.Filter = filterString;
+        authorsBS.Filter = $"author like '%{EscapeLikeValue(SearchTextBox.Text)}%' and id not in ({string.Join(",", _authorsIds)})";
     }
 
     private void OkButton_Click(object sender, EventArgs e)
@@ -104,8 +103,7 @@ public partial class CombineAuthorForm : Form
 
         // The filter is applied here as well, because assigning the same text again does not raise
         // TextChanged.
-        string filterString = $"author like '%{EscapeLikeValue(SearchTextBox.Text)}%' and id not in ({string.Join(",", _authorsIds)})";
-        authorsBS.Filter = filterString;
+        authorsBS.Filter = $"author like '%{EscapeLikeValue(SearchTextBox.Text)}%' and id not in ({string.Join(",", _authorsIds)})";
 
         authorsBS.ResumeBinding();
     }

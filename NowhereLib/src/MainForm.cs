@@ -1517,8 +1517,7 @@ namespace NowhereLib
         private void SetNewId(int authorId)
         {
             FB2Lib.HeaderItems.AuthorType author = DB.GetAuthor(_token, authorId, true);
-            string guid = Guid.NewGuid().ToString();
-            author.UID = new FB2Lib.Elements.TextFieldType(guid);
+            author.UID = new FB2Lib.Elements.TextFieldType(Guid.NewGuid().ToString());
             DB.UpdateAuthor(_token, author);
             if (dgvAuthors.SelectedRows.Count > 0)
             {
