@@ -389,7 +389,7 @@ public partial class DBPostgres : IDBPlugin
     /// </summary>
     public int ChangeAuthor(int[] oldAuthors, int newAuthor)
     {
-        int replBookId = 0;
+        int conflictBookId = 0;
         using(NpgsqlCommand command = new NpgsqlCommand())
         {
             command.CommandText = "update book_titleinfo_author set author_id = @newAuthorId where author_id = ANY(@oldAuthorIds);";
@@ -411,22 +411,22 @@ public partial class DBPostgres : IDBPlugin
                 Match match = Regex.Match(detail, pattern);
                 if(!match.Success)
                 {
-                    replBookId = -1;
+                    conflictBookId = -1;
                 }
                 else
                 {
-                    if(!int.TryParse(match.Groups[1].Value, out replBookId))
+                    if(!int.TryParse(match.Groups[1].Value, out conflictBookId))
                     {
-                        replBookId = -1;
+                        conflictBookId = -1;
                     }
                 }
-                return replBookId;
+                return conflictBookId;
             }
             catch(Exception)
             {
                 throw;
             }
-            return replBookId;
+            return conflictBookId;
         }
     }
     #endregion
